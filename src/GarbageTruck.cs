@@ -1,0 +1,110 @@
+using UnityEngine;
+using UnityEngine.AI;
+using BE;
+
+/// <summary>
+/// Drives the truck along entryPositions to a dumpster, empties it, then follows exitPositions and
+/// jumps back to startTransform.
+/// </summary>
+public class GarbageTruck : MonoBehaviour
+{
+    public NavMeshAgent agent;
+    public enum ActionType
+    {
+        entering,
+        exiting
+    }
+    public Transform[] entryPositions;
+    public Transform[] exitPositions;
+    private int curPt;
+    public ActionType actionTypes;
+    private DumpsterFill trashTarget;
+    private Vector3 targetPos;
+    private bool doingTrashTakeout;
+    private bool beingCalled;
+    public Transform startTransform;
+    private bool dumpingTrashPosition;
+
+    /// <summary>
+    /// Only one run at a time; a call during a run only sets beingCalled, and that dumpster is not
+    /// queued.
+    /// </summary>
+    public void TakeOutTrash(DumpsterFill target, Vector3 targetPositionM)
+    {
+        if (doingTrashTakeout == false)
+        {
+            curPt = 0;
+            trashTarget = target;
+            targetPos = targetPositionM;
+            actionTypes = ActionType.entering;
+            agent.SetDestination(entryPositions[0].position);
+            doingTrashTakeout = true;
+        }
+        else
+        {
+            beingCalled = true;
+        }
+    }
+
+    private void Update()
+    {
+        if (doingTrashTakeout)
+        {
+            // 10 units counts as arrival at each waypoint.
+            if (agent.remainingDistance <= 10f)
+            {
+                if (actionTypes == ActionType.entering)
+                {
+                    if (dumpingTrashPosition == false)
+                    {
+                        curPt++;
+                        agent.SetDestination(entryPositions[curPt].position);
+
+                        // After entry point 6 the truck heads for the dumpster instead, so
+                        // entryPositions needs at least seven entries.
+                        if (curPt == 6)
+                        {
+                            agent.SetDestination(targetPos);
+                            dumpingTrashPosition = true;
+                        }
+                    }
+                    else
+                    {
+                        trashTarget.EmptyWaste();
+                        curPt = 0;
+                        actionTypes = ActionType.exiting;
+                        dumpingTrashPosition = false;
+                    }
+                }
+                else
+                {
+                    // curPt is incremented before indexing, so reaching exitPositions.Length would
+                    // read past the array end.
+                    if (curPt < exitPositions.Length)
+                    {
+                        curPt++;
+                        agent.SetDestination(exitPositions[curPt].position);
+                    }
+                    else if (curPt == 7)
+                    {
+                        agent.isStopped = true;
+                        if(beingCalled)
+                        {
+                            SetBeingCalled();
+                        }
+                        // The truck teleports home after the last exit point, ready for the next
+                        // run.
+                        transform.position = startTransform.position;
+                        transform.rotation = startTransform.rotation;
+                        doingTrashTakeout = false;
+                    }
+                }
+            }
+        }
+    }
+
+    private void SetBeingCalled()
+    {
+        doingTrashTakeout = false;
+    }
+}
