@@ -28,6 +28,7 @@ public class TileProperty : MonoBehaviour
     public bool selected;
     public bool onTile;
     public bool tileUsed;
+    public bool onMax;
     public Vector3 objectRotation;
     public Vector3 objectPosition;
 

@@ -1,0 +1,45 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// One timed change in EnvironmentEventHandler's queue: between startTime and stopTime its change
+/// step moves the render settings toward this transition's own.
+/// </summary>
+[Serializable]
+public class Transition
+{
+    public TimeStamp startTime;
+    public TimeStamp stopTime;
+    public Color ambientLight = Color.white;
+    public Color fogColor = Color.grey;
+
+    public void SetUpRenderSettings()
+    {
+        RenderSettings.ambientLight = ambientLight;
+        RenderSettings.fogColor = fogColor;
+    }
+
+    /// <summary>
+    /// Adds the change step once, however often it is called.
+    /// </summary>
+    public void Subscribe()
+    {
+        EnvironmentEventHandler.runChanges -= Change;
+        EnvironmentEventHandler.runChanges += Change;
+    }
+
+    public IEnumerator UnSubscribe()
+    {
+        yield return null;
+        EnvironmentEventHandler.runChanges -= Change;
+    }
+
+    void Change()
+    {
+        float length = stopTime.TimeInSeconds - startTime.TimeInSeconds;
+        float part = length > 0 ? (WorldClock.CurrentTimeInSeconds - startTime.TimeInSeconds) / length : 1;
+        RenderSettings.ambientLight = Color.Lerp(RenderSettings.ambientLight, ambientLight, part);
+        RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, fogColor, part);
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using Xunit;
+
+public class DmonTests
+{
+    public class Player
+    {
+        public string name;
+        public int age;
+        public bool alive;
+    }
+
+    [Fact]
+    public void ParsesValuesTablesAndVariablesIntoAClass()
+    {
+        string text = "name = \"Big Hoodoo\"\nage = 42\nalive = true\n*speed = 5\nstats {\n  hp = 10\n  tag = 'x'\n} \n";
+
+        DMONTable<object> root = new DMON().Parse(text);
+
+        Assert.Equal(4, root.Count);
+        Assert.Equal("Big Hoodoo", root["name"].ExtractValue());
+        Assert.Equal(10, root["stats"]["hp"].ExtractValue());
+        Assert.Equal('x', root["stats"]["tag"].ExtractValue());
+        var player = new Player();
+        root.ToClass(player);
+        Assert.Equal("Big Hoodoo", player.name);
+        Assert.Equal(42, player.age);
+        Assert.True(player.alive);
+    }
+
+    [Fact]
+    public void AnIncludeThatNoPathHoldsThrows()
+    {
+        DMON.includePaths = new[] { "no-such-folder" };
+        var e = Assert.Throws<Exception>(() => new DMON().Parse("other = include missing.dmon\n"));
+        Assert.Contains("missing.dmon", e.Message);
+    }
+}
