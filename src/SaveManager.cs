@@ -362,7 +362,7 @@ public class SaveManager : MonoBehaviour
 
             saveDat.boughtVendors = new bool[12];
             // This list has capacity 174 but Count 0. It is replaced below by a list that actually
-            // holds 174 default entries.
+            // holds 174 tents.
             saveDat.tents = new List<CampGround.Tents>(174);
 
             //Reset Eployees
@@ -406,7 +406,11 @@ public class SaveManager : MonoBehaviour
             }
             saveDat.Locked_Stages[2] = false;
             //List For Tents
-            saveDat.tents = new List<CampGround.Tents>(new CampGround.Tents[174]);
+            saveDat.tents = new List<CampGround.Tents>(174);
+            for (int i = 0; i < 174; i++)
+            {
+                saveDat.tents.Add(new CampGround.Tents());
+            }
             //Reset Vendors
             saveMan.foodMan.vendorsPurchased = saveDat.boughtVendors;
 

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        string m_Name = "";
+        internal string m_Name = "";
         internal bool destroyed;
 
         public string name
@@ -68,7 +68,6 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        internal string m_Name;
         internal readonly List<Component> components = new List<Component>();
         internal bool m_Active = true;
         internal bool isPrefab;
@@ -126,6 +125,11 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (!c.destroyed && c is T t) return t;
             return default(T);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return components.Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
         public Component GetComponent(Type type)

@@ -163,7 +163,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             if (type == LogType.Log) Console.Out.WriteLine(text);
-            else Console.Error.WriteLine(type + ": " + text);
+            else Console.Error.WriteLine(type + ": " + (type == LogType.Exception ? text + "\n" + stackTrace : text));
             Application.RaiseLog(text, stackTrace ?? "", type);
         }
     }

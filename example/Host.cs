@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The engine's and the person's part: takes the player's commands, runs the frames, and reports
+/// what changed on screen.
+/// </summary>
+public static class Host
+{
+    static readonly List<string> errors = new List<string>();
+    static Dictionary<Text, string> lastTexts = new Dictionary<Text, string>();
+    static Dictionary<GameObject, bool> lastShown = new Dictionary<GameObject, bool>();
+    static int lastLevel;
+
+    static Host()
+    {
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Error || type == LogType.Exception) errors.Add(condition);
+        };
+    }
+
+    /// <summary>Errors logged since the last call.</summary>
+    public static List<string> TakeErrors()
+    {
+        var taken = errors.ToList();
+        errors.Clear();
+        return taken;
+    }
+
+    public static void Main()
+    {
+        Scenes.Register();
+        PlayerLoop.LoadScene(0);
+        PlayerLoop.Frame();
+        Snapshot();
+        string line;
+        while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Split('#')[0].Trim();
+            if (line.Length == 0) continue;
+            Console.WriteLine("> " + line);
+            try { Do(line); }
+            catch (Exception e) { Console.WriteLine("cannot: " + e.Message); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) Console.WriteLine(e); }
+            Report();
+        }
+        if (PlayerLoop.QuitRequested) Console.WriteLine("the game quit");
+    }
+
+    /// <summary>One of the person's commands.</summary>
+    public static void Do(string line)
+    {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (w[0])
+        {
+            case "tap": Tap(F(w[1]), F(w[2])); break;
+            case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+            case "wait": PlayerLoop.Run(F(w[1])); break;
+            case "key":
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+                Input.SetKey(key, true);
+                PlayerLoop.Frame();
+                Input.SetKey(key, false);
+                PlayerLoop.Frame();
+                break;
+            case "background": PlayerLoop.ApplicationPause(true); PlayerLoop.Frame(); break;
+            case "foreground": PlayerLoop.ApplicationPause(false); PlayerLoop.Frame(); break;
+            case "show": Show(); break;
+            case "press": Press(w[1]); break;
+            case "uidrag": UiDrag(w[1]); break;
+            case "axis": Input.SetAxis(w[1].Replace('_', ' '), F(w[2])); break;
+            case "touch": Touches(w.Skip(1).Select(F).ToArray()); break;
+            case "ui": EventSystem.pointerOverUI = w[1] == "on"; break;
+            case "ad": UnityEngine.Monetization.Monetization.result = (UnityEngine.Monetization.ShowResult)Enum.Parse(typeof(UnityEngine.Monetization.ShowResult), w[1]); break;
+            default: Call(w[0], w.Skip(1).ToArray()); PlayerLoop.Frame(); break;
+        }
+    }
+
+    static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+
+    /// <summary>A button wired to Type.Method: calls it on the active component of that type (on the named object's, with "Object:").</summary>
+    static void Call(string target, string[] args)
+    {
+        string objectName = null;
+        if (target.Contains(':'))
+        {
+            objectName = target.Substring(0, target.IndexOf(':'));
+            target = target.Substring(objectName.Length + 1);
+        }
+        string typeName = target.Substring(0, target.LastIndexOf('.'));
+        string methodName = target.Substring(typeName.Length + 1);
+        Type type = FindType(typeName);
+        Component comp = objectName != null
+            ? Find(objectName).GetComponent(type)
+            : Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
+        if (comp == null) throw new InvalidOperationException("no active " + typeName + (objectName != null ? " on " + objectName : ""));
+        MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .First(x => x.Name == methodName && x.GetParameters().Length == args.Length);
+        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        try { m.Invoke(m.IsStatic ? null : comp, values); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+    }
+
+    static Type FindType(string name)
+    {
+        return new[] { typeof(FestivalManager).Assembly, typeof(Object).Assembly }
+            .SelectMany(a => a.GetTypes()).First(t => t.Name == name);
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type);
+        if (type == typeof(GameObject)) return Find(arg);
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>A scene object by name; an active one first.</summary>
+    public static GameObject Find(string name)
+    {
+        GameObject[] all = PlayerLoop.SceneObjects.Where(g => g.name == name).ToArray();
+        GameObject found = all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+        if (found == null) throw new InvalidOperationException("no object " + name);
+        return found;
+    }
+
+    static void Press(string name)
+    {
+        Button button = Find(name).GetComponent<Button>();
+        if (button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke();
+        PlayerLoop.Frame();
+    }
+
+    static void PointerAt(float x, float z)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
+    }
+
+    public static void Tap(float x, float z)
+    {
+        PointerAt(x, z);
+        Input.SetMouseButton(0, true);
+        PlayerLoop.Frame();
+        Input.SetMouseButton(0, false);
+        PlayerLoop.Frame();
+    }
+
+    public static void Drag(float x1, float z1, float x2, float z2)
+    {
+        PointerAt(x1, z1);
+        Input.SetMouseButton(0, true);
+        PlayerLoop.Frame();
+        int steps = Math.Max(5, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (z2 - z1) * (z2 - z1)) / 2));
+        for (int i = 1; i <= steps; i++)
+        {
+            PointerAt(x1 + (x2 - x1) * i / steps, z1 + (z2 - z1) * i / steps);
+            PlayerLoop.Frame();
+        }
+        Input.SetMouseButton(0, false);
+        PlayerLoop.Frame();
+    }
+
+    /// <summary>Drags a UI element: the engine's OnDrag while it is held, OnEndDrag on release.</summary>
+    static void UiDrag(string name)
+    {
+        GameObject go = Find(name);
+        var data = new PointerEventData(EventSystem.current);
+        Input.SetMouseButton(0, true);
+        for (int i = 0; i < 3; i++)
+        {
+            go.GetComponent<IDragHandler>().OnDrag(data);
+            PlayerLoop.Frame();
+        }
+        Input.SetMouseButton(0, false);
+        go.GetComponent<IEndDragHandler>().OnEndDrag(data);
+        PlayerLoop.Frame();
+    }
+
+    static void Touches(float[] xy)
+    {
+        var fingers = new List<Touch>();
+        for (int i = 0; i + 1 < xy.Length; i += 2)
+            fingers.Add(new Touch { fingerId = i / 2, position = new Vector2(xy[i], xy[i + 1]), phase = TouchPhase.Moved });
+        Input.SetTouches(fingers.ToArray());
+        PlayerLoop.Frame();
+    }
+
+    static IEnumerable<Text> Texts() { return Object.FindObjectsOfType<Text>().Concat(PlayerLoop.SceneObjects.Where(g => !g.activeInHierarchy).Select(g => g.GetComponent<Text>()).Where(t => t != null)); }
+
+    static IEnumerable<GameObject> Placeholders()
+    {
+        GameObject canvas = PlayerLoop.SceneObjects.FirstOrDefault(g => g.name == "Canvas");
+        return canvas == null ? Enumerable.Empty<GameObject>() : Enumerable.Range(0, canvas.transform.childCount).Select(i => canvas.transform.GetChild(i).gameObject);
+    }
+
+    static void Snapshot()
+    {
+        lastTexts = Texts().ToDictionary(t => t, t => t.text);
+        lastShown = Placeholders().ToDictionary(g => g, g => g.activeSelf);
+        lastLevel = PlayerLoop.loadedLevel;
+    }
+
+    /// <summary>Prints the texts that changed, the placeholders shown or hidden, and the errors logged.</summary>
+    public static void Report()
+    {
+        foreach (Text t in Texts())
+            if (lastTexts.TryGetValue(t, out string old) ? old != t.text : t.text != "") Console.WriteLine("  " + t.name + ": " + t.text);
+        if (PlayerLoop.loadedLevel != lastLevel) Console.WriteLine("  scene: " + new[] { "Start", "Menu", "Town" }[PlayerLoop.loadedLevel]);
+        foreach (GameObject g in Placeholders())
+            if (lastShown.TryGetValue(g, out bool was) && was != g.activeSelf)
+                Console.WriteLine("  " + (g.activeSelf ? "shown: " : "hidden: ") + g.name);
+        foreach (string e in TakeErrors()) Console.WriteLine("  ERROR: " + e);
+        Snapshot();
+    }
+
+    static void Show()
+    {
+        foreach (Text t in Object.FindObjectsOfType<Text>())
+            if (t.enabled && t.text != "") Console.WriteLine("  " + t.name + ": " + t.text);
+    }
+}
