@@ -134,7 +134,8 @@ public static class Host
     static void Press(string name)
     {
         Button button = Find(name).GetComponent<Button>();
-        if (button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke();
+        try { if (button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke(); }
+        catch (Exception e) { Debug.LogException(e); }
         PlayerLoop.Frame();
     }
 

@@ -339,6 +339,9 @@ public static partial class Scenes
         fest.tutObj = tutorial.gameObject;
 
         Fill(PlayerLoop.SceneObjects, canvas.transform, false, sizes);
+        tutorial.stageButtons = upgrades.stageButtons;
+        tutorial.talentButtons = timeline.talentDealershipButtons;
+        tutorial.startFestBtn = fest.festStartButton;
         foreach (Button b in slots.SelectMany(s => s)) b.gameObject.GetComponent<Text>().enabled = false;
     }
 

@@ -90,6 +90,7 @@ public class DayNightCycle : MonoBehaviour {
         // hour now so readers see 11 before the next Update.
         WorldClock.SetUp(false, 1500, new TimeStamp(11, 50, 0));
         currentHourActual = 11;
+        mInst.TriggeredForEndOfDay = false;
         SetRegularTime();
         mInst.StartCoroutine(mInst.WaitToStartFestival());
         
@@ -153,6 +154,11 @@ public class DayNightCycle : MonoBehaviour {
         // the last shown value.
         if (currentHourActual == 0)
         {
+            if (FestivalManager.StartedFestival && !TriggeredForEndOfDay)
+            {
+                TriggeredForEndOfDay = true;
+                FestivalManager.AddDayToFestival();
+            }
             currentHourVisual = 12;
         }
         else if (currentHourActual == 1)

@@ -233,7 +233,8 @@ public class EmployeeManager : MonoBehaviour
 		{
 			// Removes one spawned worker to match the lower count.
 			employeeBevGirlAmt--;
-			NPCManager.SpawnMaintainence(-1);
+			if (NPCManager.currentMaintNPC.Count > 0)
+				NPCManager.SpawnMaintainence(-1);
 		}
 		
 		else if (type == "janitor") 
@@ -244,7 +245,8 @@ public class EmployeeManager : MonoBehaviour
 		else if (type == "security") 
 		{
 			employeeSecurityAmt--;
-			NPCManager.SpawnPolice(-1);
+			if (NPCManager.currentPoliceNPC.Count > 0)
+				NPCManager.SpawnPolice(-1);
 		}
 
 		UpdateEmployeePricing ();

@@ -988,6 +988,7 @@ public class FestivalManager : MonoBehaviour
                     }
                     else if (hit.collider.CompareTag("ParkingLot"))
                     {
+                        parkingLotInfoScript.parkingProps = park;
                         parkingPopup.SetActive(true);
                         objectSelected = true;
                         // Only the parking popup sets windowOpen, which blocks taps until
@@ -996,6 +997,12 @@ public class FestivalManager : MonoBehaviour
                         SetWindowOpenClose(true);
                     }
 
+                    else if (hit.collider.CompareTag("Dumpster"))
+                    {
+                        dumpsterInfoScript.SetDumpsterInfoShow(hit.collider.GetComponent<DumpsterFill>());
+                        dumpsterPopup.SetActive(true);
+                        objectSelected = true;
+                    }
                     else if (hit.collider.CompareTag("Autograph"))
                     {
                         AutographTent autoProps = hit.collider.gameObject.GetComponent<AutographTent>();
@@ -1501,6 +1508,15 @@ public class FestivalManager : MonoBehaviour
 		// set.
 		int currAmt = Mathf.RoundToInt(mThisManager.mTicketRegularPrice);
 		mThisManager.mPlayerManager.UpdateMoney (currAmt, true);
+
+        totalAttendeePopulation++;
+        mThisManager.mMoneyAdded.text = "+$" + currAmt.ToString();
+        mThisManager.mMoneyAdded.enabled = true;
+        mThisManager.mMoneyAdded.GetComponent<Animation>().Play();
+        mThisManager.StartCoroutine("EndMoney");
+        mThisManager.CheckAmountOfFestivalGoers();
+        ReportsManager.UpdateAttendees();
+        mThisManager.emoManager.RefreshEmotionList();
 	}
 
     /// <summary>

@@ -78,9 +78,8 @@ public class GarbageTruck : MonoBehaviour
                 }
                 else
                 {
-                    // curPt is incremented before indexing, so reaching exitPositions.Length would
-                    // read past the array end.
-                    if (curPt < exitPositions.Length)
+                    // curPt is incremented before indexing, so it stops at the last exit point.
+                    if (curPt < exitPositions.Length - 1)
                     {
                         curPt++;
                         agent.SetDestination(exitPositions[curPt].position);

@@ -27,7 +27,7 @@ public class MainMenu : MonoBehaviour
         // once here and the flag cleared so later visits keep the save.
         if (SaveManager.comingFromReset)
         {
-            string path = Path.Combine(Application.persistentDataPath, "ICPGame_TileSave.json");
+            string path = Path.Combine(Application.persistentDataPath, "ZalritiaGame_TileSave.json");
             if (File.Exists(path))
             {
                 File.Delete(path);

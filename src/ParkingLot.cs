@@ -97,8 +97,7 @@ public class ParkingLot : MonoBehaviour
             if(curPercentFilled >= .99f && showedLotFull == false)
             {
                 lotFull = true;
-                // showedLotFull is never set here, so each further parked car past the threshold
-                // shows the hint again.
+                showedLotFull = true;
                 HintManager.ShowHint("Your parking lot is full!");
             }
         }

@@ -60,6 +60,7 @@ public class ResearchManager : MonoBehaviour
 
     void UpdateTokenText()
     {
+        tokenAmountText.text = currentTokens.ToString();
     }
 
     void UpdateFillAmounts()

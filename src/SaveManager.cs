@@ -116,6 +116,8 @@ public class SaveManager : MonoBehaviour
         saveDat.gaveAtnd1000Awd = AwardManager.gaveAttendees_1000;
         saveDat.showedBreakdownAwd = AwardManager.gaveFirstStageBreakdown;
         saveDat.showedInvOutAwd = AwardManager.gaveFirstInventoryZero;
+        saveDat.gaveFirst1000ProfitAwd = AwardManager.gaveFirst1000Profit;
+        saveDat.showedNeedMoreBandsAwd = AwardManager.showedNeedMoreBands;
         saveDat.showedNeedTrashCansAwd = AwardManager.showedNeedTrashCans;
         saveDat.showedCampgroundAwd = AwardManager.showedNeedCampground;
         //Save Employee Data

@@ -38,10 +38,21 @@ public static class Game
         return Activator.CreateInstance(value.GetType());
     }
 
+    /// <summary>A new empty data folder, in use from now on.</summary>
+    public static string NewFolder()
+    {
+        string folder = Directory.CreateTempSubdirectory("festival").FullName;
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+        return folder;
+    }
+
+    public static string PlayerSave { get { return Path.Combine(Application.persistentDataPath, "ZalritiaGame_PlayerSave.json"); } }
+    public static string TileSave { get { return Path.Combine(Application.persistentDataPath, "ZalritiaGame_TileSave.json"); } }
+
     /// <summary>Starts a scene on the given data folder (a new empty one by default).</summary>
     public static string Load(string scene = "Town", string folder = null, int seed = 1)
     {
-        folder = folder ?? Directory.CreateTempSubdirectory("festival").FullName;
+        folder = folder ?? NewFolder();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         PlayerLoop.Reset();
         foreach ((FieldInfo field, object value) in freshStatics) field.SetValue(null, Copy(value));

@@ -37,7 +37,7 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type t)
         {
-            return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t)
+            return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
                 && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
