@@ -85,9 +85,21 @@ public static class Host
 
     static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
+    /// <summary>The scene's buttons whose usable state the game sets, by the method they are wired to.</summary>
+    static readonly Dictionary<string, string> wiredButtons = new Dictionary<string, string>
+    {
+        { "TilesManager.StartSellObject", "FestivalManager.sellBtn" }, { "TilesManager.EditObjectPlacement", "TilesManager.editMoveBtn" },
+        { "FestivalManager.RotateStage", "FestivalManager.RotateBtn" }, { "FestivalManager.StartFestival", "FestivalManager.festStartButton" },
+    };
+
     /// <summary>A button wired to Type.Method: calls it on the active component of that type (on the named object's, with "Object:").</summary>
     static void Call(string target, string[] args)
     {
+        if (wiredButtons.TryGetValue(target, out string button) && !Find(button).GetComponent<Button>().interactable)
+        {
+            Console.WriteLine("  the button is not usable now");
+            return;
+        }
         string objectName = null;
         if (target.Contains(':'))
         {
@@ -158,7 +170,7 @@ public static class Host
         PointerAt(x1, z1);
         Input.SetMouseButton(0, true);
         PlayerLoop.Frame();
-        int steps = Math.Max(5, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (z2 - z1) * (z2 - z1)) / 2));
+        int steps = Math.Max(5, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (z2 - z1) * (z2 - z1)) / 5));
         for (int i = 1; i <= steps; i++)
         {
             PointerAt(x1 + (x2 - x1) * i / steps, z1 + (z2 - z1) * i / steps);

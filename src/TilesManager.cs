@@ -313,12 +313,12 @@ public class TilesManager : MonoBehaviour
         //delete the tiles below it as empty to build on
         for (int i = 0; i < curTilesPropList.Count; i++)
         {
-            // Only the saved snapshot is cleared; the live tileUsed and objectOn fields stay as
-            // they were until ReloadValues runs.
+            // The saved snapshot is cleared, then ReloadValues copies it into the live fields.
             curTilesPropList[i].properties.tileObjectUsed = false; //delete their stuff here
             curTilesPropList[i].properties.currentObjectOn = -1;
             curTilesPropList[i].properties.currentObjectOrientation = Vector3.zero;
             curTilesPropList[i].properties.currentObjectPosition = Vector3.zero;
+            curTilesPropList[i].ReloadValues();
         }
 
         if(tObj.isVendor)
