@@ -23,7 +23,7 @@ public static class Host
     {
         Application.logMessageReceived += (condition, stack, type) =>
         {
-            if (type == LogType.Error || type == LogType.Exception) errors.Add(condition);
+            if (type == LogType.Error || type == LogType.Exception) errors.Add(condition + (stack == "" ? "" : "\n" + stack));
         };
     }
 

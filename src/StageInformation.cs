@@ -473,6 +473,12 @@ public class StageInformation : MonoBehaviour
         {
             StopBandPlay();
         }
+
+        // A band that carries on into this hour decides again whether it also plays the next one.
+        if (startedBand)
+        {
+            CompareCurrentEvent();
+        }
     }
 
     /// <summary>

@@ -65,6 +65,34 @@ public static class Game
         return folder;
     }
 
+    /// <summary>Jumps to the tutorial's last stage, which unlocks everything as finishing it does.</summary>
+    public static void SkipTutorial()
+    {
+        var tutorial = Get<GameTutorial>();
+        Do("wait 4.3");
+        tutorial.currentTutorialStage = 28;
+        tutorial.SelectNextStage();
+    }
+
+    /// <summary>The main stage (Pendulum, the timeline's stage 3) bought and set, and a talent hired and booked in these hour slots.</summary>
+    public static void ReadyStage(int talent, params int[] slots)
+    {
+        Do("UpgradesManager.BuyAStage 2", "FestivalManager.DoneSettingStage", "TimelineCoordinator.SelectATalent " + talent, "HireTalent.HireTalentFunction");
+        foreach (int slot in slots) Book(3, slot, talent);
+    }
+
+    public static void Book(int stage, int slot, int talent)
+    {
+        Do("TimelineCoordinator.SelectTilelineTile Stage" + stage + "Slot" + slot, "Talent" + talent + ":TalentSelect.SetCurTalent", "TimelineCoordinator.ChooseSelectedTalent");
+    }
+
+    /// <summary>Runs frames until the game's clock shows this time.</summary>
+    public static void RunUntil(int hour, int minute)
+    {
+        for (int i = 0; i < 200000 && (WorldClock.CurrentTime.hour != hour || WorldClock.CurrentTime.minute != minute); i++) PlayerLoop.Frame();
+        Assert.Equal(hour * 60 + minute, WorldClock.CurrentTime.hour * 60 + WorldClock.CurrentTime.minute);
+    }
+
     /// <summary>The person's commands, as the host takes them.</summary>
     public static void Do(params string[] commands)
     {
@@ -79,5 +107,9 @@ public static class Game
 
     public static bool Shown(string name) { return Find(name).activeSelf; }
 
-    public static void NoErrors() { Assert.Empty(Host.TakeErrors()); }
+    public static void NoErrors()
+    {
+        var errors = Host.TakeErrors();
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
 }

@@ -55,13 +55,10 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
-            foreach (GameObject go in PlayerLoop.sceneObjects)
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (go is T g) found.Add(g);
-                foreach (Component c in go.components)
-                    if (!c.destroyed && c is T t) found.Add(t);
-            }
+            foreach (KeyValuePair<Type, List<Component>> same in PlayerLoop.byType)
+                if (typeof(T).IsAssignableFrom(same.Key))
+                    foreach (Component c in same.Value)
+                        if (!c.destroyed && c.gameObject.activeInHierarchy) found.Add((T)(Object)c);
             return found.ToArray();
         }
     }

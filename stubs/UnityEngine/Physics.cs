@@ -126,7 +126,13 @@ namespace UnityEngine
         internal static void UpdateTriggers()
         {
             var now = new HashSet<(Collider, Collider)>();
-            var triggers = PlayerLoop.colliders.FindAll(c => c.isTrigger && c.Live);
+            var triggers = new List<(Collider, Vector3, Vector3)>();
+            foreach (Collider c in PlayerLoop.colliders)
+                if (c.isTrigger && c.Live)
+                {
+                    c.WorldBounds(out Vector3 tmin, out Vector3 tmax);
+                    triggers.Add((c, tmin, tmax));
+                }
             foreach (Rigidbody rb in PlayerLoop.rigidbodies)
             {
                 if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
@@ -134,10 +140,9 @@ namespace UnityEngine
                 {
                     if (!(comp is Collider own) || !own.Live) continue;
                     own.WorldBounds(out Vector3 min, out Vector3 max);
-                    foreach (Collider other in own.isTrigger ? PlayerLoop.colliders : triggers)
+                    foreach ((Collider other, Vector3 omin, Vector3 omax) in own.isTrigger ? AllBounds() : triggers)
                     {
-                        if (other == own || !other.Live || other.gameObject == own.gameObject) continue;
-                        other.WorldBounds(out Vector3 omin, out Vector3 omax);
+                        if (other == own || other.gameObject == own.gameObject) continue;
                         if (min.x <= omax.x && max.x >= omin.x && min.y <= omax.y && max.y >= omin.y && min.z <= omax.z && max.z >= omin.z)
                             now.Add(Order(own, other));
                     }
@@ -148,6 +153,16 @@ namespace UnityEngine
             foreach (var pair in touching)
                 if (!now.Contains(pair) && pair.Item1.Live && pair.Item2.Live) Notify(pair, "OnTriggerExit");
             touching = now;
+        }
+
+        static IEnumerable<(Collider, Vector3, Vector3)> AllBounds()
+        {
+            foreach (Collider c in PlayerLoop.colliders)
+            {
+                if (!c.Live) continue;
+                c.WorldBounds(out Vector3 min, out Vector3 max);
+                yield return (c, min, max);
+            }
         }
 
         static (Collider, Collider) Order(Collider a, Collider b)

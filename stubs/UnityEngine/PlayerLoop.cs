@@ -30,6 +30,8 @@ namespace UnityEngine
         internal static readonly List<NavMeshAgent> agents = new List<NavMeshAgent>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+        /// <summary>The scene's components by type, so that finding them does not walk every object.</summary>
+        internal static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
         static readonly List<Object> destroyQueue = new List<Object>();
@@ -170,6 +172,7 @@ namespace UnityEngine
             pendingStart.Clear();
             updaters.Clear();
             destroyQueue.Clear();
+            byType.Clear();
             Physics.Reset();
         }
 
@@ -178,6 +181,8 @@ namespace UnityEngine
         internal static void Attach(Component c)
         {
             if (c.gameObject.isPrefab) return;
+            if (!byType.TryGetValue(c.GetType(), out List<Component> same)) byType[c.GetType()] = same = new List<Component>();
+            same.Add(c);
             if (c is MonoBehaviour mb)
             {
                 behaviours.Add(mb);
@@ -190,6 +195,7 @@ namespace UnityEngine
 
         static void Detach(Component c)
         {
+            if (byType.TryGetValue(c.GetType(), out List<Component> same)) same.Remove(c);
             if (c is MonoBehaviour mb) { behaviours.Remove(mb); updaters.Remove(mb); }
             else if (c is Collider col) colliders.Remove(col);
             else if (c is Rigidbody rb) rigidbodies.Remove(rb);
@@ -455,6 +461,7 @@ namespace UnityEngine
             rigidbodies.RemoveAll(r => r.destroyed);
             agents.RemoveAll(a => a.destroyed);
             invokes.RemoveAll(i => i.owner.destroyed);
+            foreach (List<Component> same in byType.Values) same.RemoveAll(c => c.destroyed);
         }
     }
 }
