@@ -360,7 +360,7 @@ namespace PopulationEngine {
             }
 
             //Go to their campspot if it is too late
-            if (!cateringToNeeds && !atEvent && DayNightCycle.currentHourActual >= 21 && !campingEnd) {
+            if (!cateringToNeeds && !atEvent && !leftFestival && DayNightCycle.currentHourActual >= 21 && !campingEnd) {
                 tentType = campScript.PickSpotAvailable(this);
                 if (!tentType.spotAvailable) {
                     LeaveFest(leaveArea);

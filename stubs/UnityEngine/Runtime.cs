@@ -155,7 +155,7 @@ namespace UnityEngine
     {
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
-        public static void LogError(object message) { Write(message, LogType.Error); }
+        public static void LogError(object message) { Write(message, LogType.Error, Environment.StackTrace); }
         public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 
