@@ -51,7 +51,7 @@ public static partial class Scenes
         {
             var v = Obj("Visitor", 0, 0, 0, tag: "PersonNPC");
             var agent = v.AddComponent<NavMeshAgent>();
-            agent.speed = 10;
+            agent.speed = 20;
             var rig = v.AddComponent<Rigidbody>();
             var capsule = v.AddComponent<CapsuleCollider>();
             capsule.radius = 1;

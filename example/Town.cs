@@ -119,24 +119,24 @@ public static partial class Scenes
         Box(road, 800, 2, 10);
         road.AddComponent<Rigidbody>().isKinematic = true;
         Box(Obj("ParkingGround", 100, -1.5f, 25, layer: ParkingLayer), 200, 1, 50);
-        Box(Obj("Parking_Entrance", 100, 0, -25, layer: IgnoreRaycast), 10, 10, 10, trigger: true);
+        Box(Obj("Parking_Entrance", 140, 0, -25, layer: IgnoreRaycast), 10, 10, 10, trigger: true);
         var spots = new GameObject("ParkingSpots");
         lot.spots = new Transform[122];
         lot.spotsTaken = new bool[122];
         for (int i = 0; i < 122; i++)
         {
-            var spot = Obj("Spot" + i, 10 + 8 * (i % 24), 0, 10 + 8 * (i / 24), spots.transform);
+            var spot = Obj("Spot" + i, 142 + 4 * (i % 24), 0, 5 + 8 * (i / 24), spots.transform);
             Obj("Approach", 0, 0, -3, spot.transform);
             lot.spots[i] = spot.transform;
         }
-        lot.lotEntrance = parking.entrancePoint = Obj("LotEntrance", 100, 0, -20, spots.transform).transform;
-        lot.lotEntrance2 = parking.entrancePoint2 = Obj("LotEntrance2", 100, 0, 0, spots.transform).transform;
+        lot.lotEntrance = parking.entrancePoint = Obj("LotEntrance", 140, 0, -20, spots.transform).transform;
+        lot.lotEntrance2 = parking.entrancePoint2 = Obj("LotEntrance2", 140, 0, 0, spots.transform).transform;
         parking.upgradeAmts = new[] { 0, 10000, 25000 };
 
         var traffic = new GameObject("Traffic").AddComponent<TrafficManager>();
         traffic.trafficPrefabs = prefabs.Cars;
-        traffic.leftLanePts = Points(traffic.gameObject, "LeftLane", Enumerable.Range(0, 12).SelectMany(i => new float[] { -100 + 60 * i, -20 }).ToArray());
-        traffic.rightLanePts = Points(traffic.gameObject, "RightLane", Enumerable.Range(0, 12).SelectMany(i => new float[] { 560 - 60 * i, -30 }).ToArray());
+        traffic.leftLanePts = Points(traffic.gameObject, "LeftLane", Enumerable.Range(0, 11).SelectMany(i => new float[] { -100 + 66 * i, -20 }).ToArray());
+        traffic.rightLanePts = Points(traffic.gameObject, "RightLane", Enumerable.Range(0, 11).SelectMany(i => new float[] { 560 - 66 * i, -30 }).ToArray());
         traffic.leftSpawnStart = traffic.leftLanePts[0];
         traffic.rightSpawnStart = traffic.rightLanePts[0];
         traffic.parkingScript = lot;

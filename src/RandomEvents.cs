@@ -40,8 +40,7 @@ public class RandomEvents : MonoBehaviour
 
     public static void RemoveAllNPCs()
     {
-        // Entries are hidden, not removed, so the list keeps its count and can still hold null
-        // entries.
+        // Entries are hidden, then removed, so the next day's events pick only that day's visitors.
         for (int i = 0; i < curNPCs.Count; i++)
         {
             if (curNPCs[i] != null)
@@ -49,6 +48,7 @@ public class RandomEvents : MonoBehaviour
                 curNPCs[i].gameObject.SetActive(false);
             }
         }
+        curNPCs.Clear();
     }
 
     public static void EndRandomEvents()

@@ -167,7 +167,7 @@ public class StageInformation : MonoBehaviour
                 // Clamped so the slider never shows a value below zero.
                 mStageHealth = 0f;
 
-                if (!AwardManager.gaveFinishedFirstFestivalAward)
+                if (!AwardManager.gaveFirstStageBreakdown)
                 {
                     AwardManager.GiveAward("FirstStageBreakdown");
                 }
@@ -185,14 +185,14 @@ public class StageInformation : MonoBehaviour
     //this method sends people (neighborhood) to the stage if its not broken when they call it
     public void SendAttendeesToStage()
     {
-        // Visitors already at an event, gone from the festival or walking to it are skipped.
+        // Visitors already at an event, leaving or gone from the festival, or walking to it are skipped.
         if (!stageBroken)
         {
             //loop through list to send them all        
             for (int i = 0; i < curNPCmotors.Count; i++)
             {
                 //if on your way to a concert, dont interrupt
-                if (!curNPCmotors[i].atEvent && curNPCmotors[i].gameObject.activeInHierarchy)
+                if (!curNPCmotors[i].atEvent && !curNPCmotors[i].leftFestival && curNPCmotors[i].gameObject.activeInHierarchy)
                 {
                     if (!curNPCmotors[i].walkingToFestival)
                     {

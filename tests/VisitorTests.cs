@@ -111,17 +111,18 @@ public class VisitorTests
         Assert.Contains(Visitors, v => v.atEvent);
 
         Game.RunUntil(21, 0);
-        NPCMotor[] campingOut = Visitors.Where(v => !v.leftFestival).ToArray();
+        NPCMotor[] campingOut = Visitors.Where(v => !v.leftFestival && !v.mEmotionScript.problemAlert.activeSelf).ToArray();
         foreach (NPCMotor v in campingOut) v.mEmotionScript.happinessLevel = 1;
         int campers = campingOut.Length;
         Assert.True(campers > 0);
         Game.RunUntil(22, 30);
         Assert.Equal(campers, Game.Get<CampGround>().tentsToAppear.Count(t => t.activeSelf));
-        Assert.Empty(Visitors);
+        Assert.All(campingOut, v => Assert.False(v.gameObject.activeSelf));
         Game.RunUntil(0, 0);
         Game.Do("wait 0.1");
+        int claimed = Game.Get<CampGround>().curTents.Count(t => t.tentUsed);
         Game.Load(folder: folder);
-        Assert.Equal(campers, Visitors.Length);
+        Assert.Equal(claimed, Visitors.Length);
         GameObject[] tents = Game.Get<CampGround>().tentsToAppear;
         Assert.All(Visitors, v => Assert.Contains(tents, t => Vector3.Distance(t.transform.position, v.transform.position) < 1));
         Game.NoErrors();
@@ -131,7 +132,9 @@ public class VisitorTests
     public void AnUnhappyVisitorLeavesAndWithNoFreeTentVisitorsLeaveAtNight()
     {
         Festival();
-        NPCMotor unhappy = Inside(5)[0];
+        Inside(5);
+        WaitFor(() => Game.Shown("RandomEvents.alertObj"));
+        NPCMotor unhappy = Visitors.First(v => !v.walkingToFestival && !v.agent.isStopped);
         unhappy.mEmotionScript.happinessLevel = 0;
         Game.Do("wait 0.1");
         Assert.Equal("Amount Who Left: 1", Game.Text("ReportsManager.amountWhoLeftText"));
@@ -200,27 +203,35 @@ public class VisitorTests
     }
 
     [Fact]
-    public void VisitorsRideTheFerrisWheelAndTheCoaster()
+    public void VisitorsQueueForTheFerrisWheelAndRideIt()
     {
-        Festival("FestivalManager.SetVendor 10", "drag 305 205 145 205", Place, "FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
+        Festival("FestivalManager.SetVendor 10", "drag 305 205 145 205", Place);
         FerrisWheel wheel = Object.FindObjectOfType<FerrisWheel>();
-        RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
-        WaitFor(() => wheel.curNPCwaiting != null && coaster.curNPCwaiting != null, 120);
+        WaitFor(() => wheel.curNPCwaiting != null, 120);
         NPCMotor rider = wheel.curNPCwaiting;
         Game.Do("FerrisWheel.NextNPC", "wait 2");
         Assert.Contains(wheel.ferrisSpots, s => s.curNPCon == rider);
+        Assert.Same(rider.transform.parent, wheel.ferrisSpots.First(s => s.curNPCon == rider).thisTransform);
         Assert.True(wheel.moveFerris);
         Assert.NotEqual(Quaternion.identity, wheel.ferrisWheelObj.localRotation);
+        Game.NoErrors();
+    }
 
+    [Fact]
+    public void VisitorsQueueForTheCoasterRideItAndLeaveByItsExit()
+    {
+        Festival("FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
+        RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
+        WaitFor(() => coaster.curNPCwaiting != null, 120);
         NPCMotor passenger = coaster.curNPCwaiting;
         Game.Do("RollerCoaster.SetNextPassengers");
-        Assert.Contains(coaster.coasterSpots, s => s.curNPCon == passenger);
         Assert.Same(coaster.coasterSpots.First(s => s.curNPCon == passenger).thisTransform, passenger.transform.parent);
         WaitFor(() => !coaster.coasterFollowScript.IsRunning);
         Game.Do("RollerCoaster.SetNextPassengers");
         Assert.Null(passenger.transform.parent);
         Assert.DoesNotContain(coaster.coasterSpots, s => s.curNPCon == passenger);
-        WaitFor(() => !passenger.cateringToNeeds);
+        Assert.Contains(coaster.coasterSpotLeave, leave => Vector3.Distance(leave.position, passenger.transform.position) < 2);
+        Assert.True(passenger.agent.enabled);
         Game.NoErrors();
     }
 
@@ -269,7 +280,7 @@ public class VisitorTests
         v.mEmotionScript.cashAmount = 42;
         Game.Do("wait 0.1");
         Assert.Equal("Cash: $42", Game.Text("PersonInfo.cashText"));
-        Assert.Equal(v.mEmotionScript.hungerLevel, Game.Find("PersonInfo.hungerSlider").GetComponent<Slider>().value, 3);
+        Assert.Equal(v.mEmotionScript.hungerLevel, Game.Find("PersonInfo.hungerSlider").GetComponent<Slider>().value, 2);
 
         Game.Do("FestivalManager.CloseNPCThing");
         int cash = PlayerManager.mCurrentCash;

@@ -346,6 +346,7 @@ namespace PopulationEngine {
                         } else if (campScript && walkingToTent) {
                             campScript.tentsToAppear[whichTent].SetActive(true);                                
                             walkingToTent = false;                            
+                            RandomEvents.curNPCs.Remove(this);
                             gameObject.SetActive(false);
                         }
                     }                    
@@ -355,6 +356,7 @@ namespace PopulationEngine {
             else if (leftFestival && !campingEnd) {
                 // Leaving NPCs are deactivated once within 10 units of the leave point.
                 if (agentDist <= 10) {
+                    RandomEvents.curNPCs.Remove(this);
                     gameObject.SetActive(false);
                 }
             }
