@@ -75,6 +75,7 @@ public static class Host
             case "show": Show(); break;
             case "press": Press(w[1]); break;
             case "uidrag": UiDrag(w[1]); break;
+            case "slide": Find(w[1]).GetComponent<Slider>().value = F(w[2]); break;
             case "axis": Input.SetAxis(w[1].Replace('_', ' '), F(w[2])); break;
             case "touch": Touches(w.Skip(1).Select(F).ToArray()); break;
             case "ui": EventSystem.pointerOverUI = w[1] == "on"; break;
@@ -109,8 +110,8 @@ public static class Host
         string typeName = target.Substring(0, target.LastIndexOf('.'));
         string methodName = target.Substring(typeName.Length + 1);
         Type type = FindType(typeName);
-        Component comp = objectName != null
-            ? Find(objectName).GetComponent(type)
+        object comp = type == typeof(GameObject) ? Find(objectName)
+            : objectName != null ? Find(objectName).GetComponent(type)
             : Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
         if (comp == null) throw new InvalidOperationException("no active " + typeName + (objectName != null ? " on " + objectName : ""));
         MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
@@ -200,7 +201,11 @@ public static class Host
     {
         var fingers = new List<Touch>();
         for (int i = 0; i + 1 < xy.Length; i += 2)
-            fingers.Add(new Touch { fingerId = i / 2, position = new Vector2(xy[i], xy[i + 1]), phase = TouchPhase.Moved });
+        {
+            var at = new Vector2(xy[i], xy[i + 1]);
+            bool held = i / 2 < Input.touchCount;
+            fingers.Add(new Touch { fingerId = i / 2, position = at, deltaPosition = held ? at - Input.GetTouch(i / 2).position : new Vector2(0, 0), phase = held ? TouchPhase.Moved : TouchPhase.Began });
+        }
         Input.SetTouches(fingers.ToArray());
         PlayerLoop.Frame();
     }

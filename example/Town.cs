@@ -91,7 +91,7 @@ public static partial class Scenes
         var camera = Obj("Main Camera", 230, 80, 230, tag: "MainCamera");
         var cam = camera.AddComponent<Camera>();
         cam.orthographicSize = 250;
-        camera.AddComponent<MobileRTSCam>();
+        fest.cameraScript = tiles.cameraScript = camera.AddComponent<MobileRTSCam>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("SaveManager").AddComponent<SaveManager>().propPrefabs = prefabs.All;
 
@@ -177,7 +177,7 @@ public static partial class Scenes
         var day = Obj("DayNightCycle", 230, 0, 230).AddComponent<DayNightCycle>();
         day.sun = new GameObject("Sun").AddComponent<Light>();
         day.gameStart = new TimeStamp(9, 0, 0);
-        day.secondsInADay = 1500;
+        day.secondsInADay = 2160;
         new GameObject("WeatherManager").AddComponent<WeatherManager>();
         var sky = new GameObject("SkyManager").AddComponent<SkyManager>();
         sky.objectParticles.Add(prefabs.SkyItem);
@@ -314,8 +314,27 @@ public static partial class Scenes
         new GameObject("ExitScript").AddComponent<ExitScript>();
         Obj("Accordion", 0, 0, 0, canvas.transform).AddComponent<Accordion>();
         Obj("IconPreview", 0, 0, 0, canvas.transform).AddComponent<IconPreview>();
-        Obj("Floater", 0, 0, 0, canvas.transform).AddComponent<UIFloater>().amplitude = 5;
+        foreach (bool repeat in new[] { false, true })
+        {
+            var floater = Obj(repeat ? "RepeatFloater" : "Floater", 0, 0, 0, canvas.transform).AddComponent<UIFloater>();
+            floater.amplitude = 5;
+            floater.speed = 2;
+            floater.RepeatAfterSeconds = repeat;
+        }
         Obj("Fade", 0, 0, 0, canvas.transform).AddComponent<Image>().gameObject.AddComponent<FadeOut2>().m_Color2 = Color.white;
+
+        // ---- other controls, off until they are switched on ----
+        var controls = Obj("ControlCamera", 230, 75, 230);
+        controls.AddComponent<Camera>().orthographicSize = 250;
+        foreach (Behaviour control in new Behaviour[] { controls.AddComponent<CameraMovement>(), controls.AddComponent<TouchCamera>(), controls.AddComponent<SimpleMouseLook>() })
+            control.enabled = false;
+        var movers = new GameObject("WorldControls");
+        foreach (Behaviour control in new Behaviour[] { movers.AddComponent<MovingObjects>(), movers.AddComponent<Objects>(), movers.AddComponent<TestRaycast>() })
+            control.enabled = false;
+        movers.GetComponent<MovingObjects>().camObj = movers.GetComponent<Objects>().mCamera = movers.GetComponent<TestRaycast>().mainCam = cam;
+        movers.GetComponent<Objects>().mMask = movers.GetComponent<TestRaycast>().layMask = 1 << TileLayer;
+        movers.GetComponent<TestRaycast>().objSelMask = 1 << MovingLayer;
+        Box(Obj("Crate", 405, 3, 405, tag: "MovingObject"), 6, 6, 6);
 
         // ---- the ground: its tiles are built last, so that the managers have started when it loads the save ----
         var grid = new GameObject("Grid").AddComponent<GridTiles>();

@@ -78,6 +78,7 @@ public class BonusBus : MonoBehaviour {
 				if (dist <= 5f) {
 					curPt++;
 					if (curPt >= endPts.Length) {
+						doingBus = false;
 						agent.isStopped = true;
 						myTransform.position = startPos.position;
 						myTransform.rotation = startPos.rotation;

@@ -13,6 +13,8 @@ public class Transition
     public TimeStamp stopTime;
     public Color ambientLight = Color.white;
     public Color fogColor = Color.grey;
+    [NonSerialized]
+    Color fromAmbientLight, fromFogColor;
 
     public void SetUpRenderSettings()
     {
@@ -25,6 +27,8 @@ public class Transition
     /// </summary>
     public void Subscribe()
     {
+        fromAmbientLight = RenderSettings.ambientLight;
+        fromFogColor = RenderSettings.fogColor;
         EnvironmentEventHandler.runChanges -= Change;
         EnvironmentEventHandler.runChanges += Change;
     }
@@ -39,7 +43,7 @@ public class Transition
     {
         float length = stopTime.TimeInSeconds - startTime.TimeInSeconds;
         float part = length > 0 ? (WorldClock.CurrentTimeInSeconds - startTime.TimeInSeconds) / length : 1;
-        RenderSettings.ambientLight = Color.Lerp(RenderSettings.ambientLight, ambientLight, part);
-        RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, fogColor, part);
+        RenderSettings.ambientLight = Color.Lerp(fromAmbientLight, ambientLight, part);
+        RenderSettings.fogColor = Color.Lerp(fromFogColor, fogColor, part);
     }
 }

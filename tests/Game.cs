@@ -107,6 +107,11 @@ public static class Game
 
     public static bool Shown(string name) { return Find(name).activeSelf; }
 
+    public static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
+    }
+
     public static void NoErrors()
     {
         var errors = Host.TakeErrors();
