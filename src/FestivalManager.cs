@@ -1509,14 +1509,14 @@ public class FestivalManager : MonoBehaviour
 		int currAmt = Mathf.RoundToInt(mThisManager.mTicketRegularPrice);
 		mThisManager.mPlayerManager.UpdateMoney (currAmt, true);
 
-        totalAttendeePopulation++;
-        mThisManager.mMoneyAdded.text = "+$" + currAmt.ToString();
-        mThisManager.mMoneyAdded.enabled = true;
-        mThisManager.mMoneyAdded.GetComponent<Animation>().Play();
-        mThisManager.StartCoroutine("EndMoney");
-        mThisManager.CheckAmountOfFestivalGoers();
-        ReportsManager.UpdateAttendees();
-        mThisManager.emoManager.RefreshEmotionList();
+		totalAttendeePopulation++;
+		mThisManager.mMoneyAdded.text = "+$" + currAmt.ToString();
+		mThisManager.mMoneyAdded.enabled = true;
+		mThisManager.mMoneyAdded.GetComponent<Animation>().Play();
+		mThisManager.StartCoroutine("EndMoney");
+		mThisManager.CheckAmountOfFestivalGoers();
+		ReportsManager.UpdateAttendees();
+		mThisManager.emoManager.RefreshEmotionList();
 	}
 
     /// <summary>

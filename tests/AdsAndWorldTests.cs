@@ -13,12 +13,6 @@ using Object = UnityEngine.Object;
 /// <summary>Jobs 36 to 40: ads and the bonus bus, leaderboard, weather and sky, camera and world controls, UI effects.</summary>
 public class AdsAndWorldTests
 {
-    static void WaitFor(Func<bool> done, float seconds = 60)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.5f) Game.Do("wait 0.5");
-        Assert.True(done());
-    }
-
     static string Printed(params string[] commands)
     {
         TextWriter console = Console.Out;
@@ -53,12 +47,12 @@ public class AdsAndWorldTests
         BonusBus bus = Game.Get<BonusBus>();
         Vector3 home = bus.transform.position;
         Game.Do("AdvertisementManager.ShowAd bus");
-        WaitFor(() => Object.FindObjectsOfType<NPCMotor>().Length == 2);
+        Game.WaitFor(() => Object.FindObjectsOfType<NPCMotor>().Length == 2);
         Game.Do("wait 0.1");
         NPCMotor[] riders = Object.FindObjectsOfType<NPCMotor>();
         Assert.All(riders, v => Assert.True(v.isBus));
         Assert.All(riders, v => Assert.Contains(Game.Get<FestivalManager>().gateEntrancePoints, g => g.position == v.currentDestination));
-        WaitFor(() => bus.transform.position == home);
+        Game.WaitFor(() => bus.transform.position == home);
         Game.NoErrors();
     }
 
@@ -123,15 +117,15 @@ public class AdsAndWorldTests
         Game.Load();
         GameObject rain = Game.Get<WeatherManager>().rainObj.gameObject;
         GameObject[] mud = Game.Get<WeatherManager>().mudOverlayObjects;
-        WaitFor(() => rain.activeSelf, 2000);
+        Game.WaitFor(() => rain.activeSelf, 2000);
         Game.Do("wait 1.6");
         Assert.Equal(0, mud.Count(m => m.activeSelf));
-        WaitFor(() => mud.Count(m => m.activeSelf) == 1, 3);
+        Game.WaitFor(() => mud.Count(m => m.activeSelf) == 1, 3);
         Game.Do("wait 1.6");
         Assert.Equal(1, mud.Count(m => m.activeSelf));
-        WaitFor(() => mud.All(m => m.activeSelf), 20);
-        WaitFor(() => !rain.activeSelf, 3000);
-        WaitFor(() => mud.All(m => !m.activeSelf), 20);
+        Game.WaitFor(() => mud.All(m => m.activeSelf), 20);
+        Game.WaitFor(() => !rain.activeSelf, 3000);
+        Game.WaitFor(() => mud.All(m => !m.activeSelf), 20);
         Game.NoErrors();
     }
 

@@ -86,6 +86,13 @@ public static class Game
         Do("TimelineCoordinator.SelectTilelineTile Stage" + stage + "Slot" + slot, "Talent" + talent + ":TalentSelect.SetCurTalent", "TimelineCoordinator.ChooseSelectedTalent");
     }
 
+    /// <summary>Lets time pass until the condition holds, for at most the given seconds.</summary>
+    public static void WaitFor(Func<bool> done, float seconds = 60)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+        Assert.True(done());
+    }
+
     /// <summary>Runs frames until the game's clock shows this time.</summary>
     public static void RunUntil(int hour, int minute)
     {

@@ -9,12 +9,6 @@ using Object = UnityEngine.Object;
 /// <summary>Jobs 27 to 30: staff, random events and police, stage wear, repair and fireworks, garbage.</summary>
 public class StaffAndEventTests
 {
-    static void WaitFor(Func<bool> done, float seconds = 60)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.5f) Game.Do("wait 0.5");
-        Assert.True(done());
-    }
-
     static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 
     [Fact]
@@ -71,7 +65,7 @@ public class StaffAndEventTests
     public void ARandomEventStopsAVisitorAndThePoliceHelp()
     {
         Festival("EmployeeManager.IncreaseEmployee security");
-        WaitFor(() => Game.Shown("RandomEvents.alertObj"), 40);
+        Game.WaitFor(() => Game.Shown("RandomEvents.alertObj"), 40);
         NPCMotor visitor = Troubled();
         Assert.True(visitor.agent.isStopped);
         Assert.Contains(Game.Text("RandomEvents.alertText"), Game.Get<RandomEvents>().randomEventTitles);
@@ -82,7 +76,7 @@ public class StaffAndEventTests
         Assert.False(visitor.mEmotionScript.problemAlert.activeSelf);
         NPCWander police = Tagged("NPC_Police")[0].GetComponent<NPCWander>();
         Assert.True(police.doingPolicework);
-        WaitFor(() => !police.doingPolicework);
+        Game.WaitFor(() => !police.doingPolicework);
         Assert.False(visitor.agent.isStopped);
         Game.NoErrors();
     }
@@ -91,14 +85,14 @@ public class StaffAndEventTests
     public void WithoutPoliceTheAlertAsksForSecurityAndTheNextEventFollows()
     {
         Festival();
-        WaitFor(() => Game.Shown("RandomEvents.alertObj"), 40);
+        Game.WaitFor(() => Game.Shown("RandomEvents.alertObj"), 40);
         Assert.True(Game.Shown("RandomEvents.needSecurityText"));
         Assert.False(Game.Shown("RandomEvents.SendHelpBtn"));
         Game.Do("wait 4.3");
         Assert.False(Game.Shown("RandomEvents.alertObj"));
         Game.Do("wait 70");
         Assert.False(Game.Shown("RandomEvents.alertObj"));
-        WaitFor(() => Game.Shown("RandomEvents.alertObj"), 90);
+        Game.WaitFor(() => Game.Shown("RandomEvents.alertObj"), 90);
         Game.NoErrors();
     }
 
@@ -112,7 +106,7 @@ public class StaffAndEventTests
         StageInformation stage = Game.Get<FestivalManager>().stageInfo_Pendulum;
         Game.RunUntil(13, 0);
         Assert.InRange(stage.mStageHealth, 0.3f, 0.45f);
-        WaitFor(() => stage.stageRepairMarker.activeSelf, 60);
+        Game.WaitFor(() => stage.stageRepairMarker.activeSelf, 60);
         Assert.False(stage.bandObject.activeSelf);
         Assert.Equal("Pendulum Stage is broken down. Send maintanence!", Game.Text("RandomEvents.alertText"));
         Assert.Equal("Your stage is breaking down due to overuse, tap the exclamation to fix it!", Game.Text("AwardManager.awardTextDescription"));
@@ -185,10 +179,10 @@ public class StaffAndEventTests
         Game.Do("wait 18");
         Assert.Equal(1, bins[0].curAmt);
         Assert.NotEqual(home, truck.transform.position);
-        WaitFor(() => bins.Any(b => b.curAmt < 1));
+        Game.WaitFor(() => bins.Any(b => b.curAmt < 1));
         DumpsterFill emptied = bins.First(b => b.curAmt < 1), waiting = bins.First(b => b != emptied);
         Assert.False(emptied.trash0.activeSelf);
-        WaitFor(() => truck.transform.position == home, 120);
+        Game.WaitFor(() => truck.transform.position == home, 120);
         Assert.Equal(1, waiting.curAmt);
         Game.NoErrors();
     }

@@ -31,12 +31,6 @@ public class VisitorTests
         return inside;
     }
 
-    static void WaitFor(Func<bool> done, float seconds = 60)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.5f) Game.Do("wait 0.5");
-        Assert.True(done());
-    }
-
     const string Stand = "FestivalManager.SetVendor 1", Place = "FestivalManager.DoneSettingVendor";
 
     [Fact]
@@ -133,12 +127,12 @@ public class VisitorTests
     {
         Festival();
         Inside(5);
-        WaitFor(() => Game.Shown("RandomEvents.alertObj"));
+        Game.WaitFor(() => Game.Shown("RandomEvents.alertObj"));
         NPCMotor unhappy = Visitors.First(v => !v.walkingToFestival && !v.agent.isStopped);
         unhappy.mEmotionScript.happinessLevel = 0;
         Game.Do("wait 0.1");
         Assert.Equal("Amount Who Left: 1", Game.Text("ReportsManager.amountWhoLeftText"));
-        WaitFor(() => !unhappy.gameObject.activeSelf);
+        Game.WaitFor(() => !unhappy.gameObject.activeSelf);
 
         foreach (CampGround.Tents tent in Game.Get<CampGround>().curTents) tent.tentUsed = true;
         Game.RunUntil(21, 1);
@@ -154,10 +148,10 @@ public class VisitorTests
         VendorProperties stand = Object.FindObjectOfType<VendorProperties>();
         NPCMotor[] hungry = Inside(3).Take(3).ToArray();
         foreach (NPCMotor v in hungry) v.mEmotionScript.hungerLevel = 1;
-        WaitFor(() => stand.npcsInLine[2] != null || stand.npcsInLine[1] != null);
+        Game.WaitFor(() => stand.npcsInLine[2] != null || stand.npcsInLine[1] != null);
         NPCWaypoint last = stand.npcsInLine.Last(w => w != null);
-        WaitFor(() => last.placeInLine == 0);
-        WaitFor(() => stand.MoneyMade == 15);
+        Game.WaitFor(() => last.placeInLine == 0);
+        Game.WaitFor(() => stand.MoneyMade == 15);
         Assert.Equal(47, FoodManager.foodMan.currentFoodsBought[0]);
         Assert.Equal("Concessions: $ 15", Game.Text("ReportsManager.concessionEarningsText"));
         Assert.All(hungry, v => Assert.True(v.mEmotionScript.hungerLevel < 0.5f));
@@ -179,7 +173,7 @@ public class VisitorTests
         NPCMotor v = Inside(1)[0];
         v.mEmotionScript.npcWealth = wealth;
         v.mEmotionScript.hungerLevel = 1;
-        WaitFor(() => stand.MoneyMade > 0 || v.mEmotionScript.emotions == CharacterEmotion.emotionType.money);
+        Game.WaitFor(() => stand.MoneyMade > 0 || v.mEmotionScript.emotions == CharacterEmotion.emotionType.money);
         Assert.Equal(pays ? price : 0, stand.MoneyMade);
     }
 
@@ -191,11 +185,11 @@ public class VisitorTests
         inside[0].mEmotionScript.bladderLevel = 1;
         inside[1].mEmotionScript.cashAmount = 10;
         PortableToilet toilet = Object.FindObjectOfType<PortableToilet>();
-        WaitFor(() => toilet.AmtUsed == 1);
+        Game.WaitFor(() => toilet.AmtUsed == 1);
         Assert.False(inside[0].GetComponent<NPCWaypoint>().skinRenderer.enabled);
-        WaitFor(() => inside[0].GetComponent<NPCWaypoint>().skinRenderer.enabled && inside[0].mEmotionScript.bladderLevel < 0.5f);
+        Game.WaitFor(() => inside[0].GetComponent<NPCWaypoint>().skinRenderer.enabled && inside[0].mEmotionScript.bladderLevel < 0.5f);
         Assert.Equal("Portos Used: 1", Game.Text("ReportsManager.portoText"));
-        WaitFor(() => inside[1].mEmotionScript.cashAmount >= 35);
+        Game.WaitFor(() => inside[1].mEmotionScript.cashAmount >= 35);
         Assert.InRange(inside[1].mEmotionScript.cashAmount, 35, 69);
         Assert.Equal(1, Object.FindObjectOfType<ATM_machine>().amtUsed);
         Assert.Equal("ATMs Used: 1", Game.Text("ReportsManager.atmText"));
@@ -207,7 +201,7 @@ public class VisitorTests
     {
         Festival("FestivalManager.SetVendor 10", "drag 305 205 145 205", Place);
         FerrisWheel wheel = Object.FindObjectOfType<FerrisWheel>();
-        WaitFor(() => wheel.curNPCwaiting != null, 120);
+        Game.WaitFor(() => wheel.curNPCwaiting != null, 120);
         NPCMotor rider = wheel.curNPCwaiting;
         Game.Do("FerrisWheel.NextNPC", "wait 2");
         Assert.Contains(wheel.ferrisSpots, s => s.curNPCon == rider);
@@ -222,11 +216,11 @@ public class VisitorTests
     {
         Festival("FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
         RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
-        WaitFor(() => coaster.curNPCwaiting != null, 120);
+        Game.WaitFor(() => coaster.curNPCwaiting != null, 120);
         NPCMotor passenger = coaster.curNPCwaiting;
         Game.Do("RollerCoaster.SetNextPassengers");
         Assert.Same(coaster.coasterSpots.First(s => s.curNPCon == passenger).thisTransform, passenger.transform.parent);
-        WaitFor(() => !coaster.coasterFollowScript.IsRunning);
+        Game.WaitFor(() => !coaster.coasterFollowScript.IsRunning);
         Game.Do("RollerCoaster.SetNextPassengers");
         Assert.Null(passenger.transform.parent);
         Assert.DoesNotContain(coaster.coasterSpots, s => s.curNPCon == passenger);
@@ -316,7 +310,7 @@ public class VisitorTests
         Game.Do("FestivalManager.StartFestival");
         NPCMotor[] inside = Inside(2);
         inside[0].mEmotionScript.hungerLevel = 1;
-        WaitFor(() => stand.MoneyMade == 5);
+        Game.WaitFor(() => stand.MoneyMade == 5);
         Assert.False(stand.canGotoVendor);
         Assert.Equal("A vendor has zero inventory. You need to buy more!", Game.Text("AwardManager.awardTextDescription"));
         inside[1].mEmotionScript.hungerLevel = 1;

@@ -55,15 +55,9 @@ namespace UnityEngine.UI
         public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
     }
 
-    public class Toggle : Selectable
-    {
-        public bool isOn;
-    }
+    public class Toggle : Selectable { }
 
-    public class InputField : Selectable
-    {
-        public string text;
-    }
+    public class InputField : Selectable { }
 
     public class ToggleGroup : MonoBehaviour { }
 
