@@ -48,7 +48,7 @@ public static class Host
             if (line.Length == 0) continue;
             Console.WriteLine("> " + line);
             try { Do(line); }
-            catch (Exception e) { Console.WriteLine("cannot: " + e.Message); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) Console.WriteLine(e); }
+            catch (Exception e) { Console.WriteLine("cannot: " + e.Message); }
             Report();
         }
         if (PlayerLoop.QuitRequested) Console.WriteLine("the game quit");
