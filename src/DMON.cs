@@ -11,7 +11,7 @@ using System.Linq;
 internal class DMON 
 {
     /// <summary>
-    /// Folders searched in order for include files, joined with a backslash. The first folder
+    /// Folders searched in order for include files, joined with Path.Combine. The first folder
     /// holding the file wins.
     /// </summary>
     public static string[] includePaths = new string[0];
@@ -30,8 +30,8 @@ internal class DMON
 
     /// <summary>
     /// Picks the value kind from the first character. "include " loads a file, ( is a quick table,
-    /// " a string, ' a char, a digit or -digit a number, [ an array, t/f a boolean. Anything else
-    /// returns null. val must not be empty.
+    /// " a string, ' a char, a digit or -digit a number, [ an array, t/f a boolean, *name the
+    /// variable's value. Anything else returns null. val must not be empty.
     /// </summary>
     private object ParseDMONValue(string val)
     {
@@ -39,6 +39,11 @@ internal class DMON
 
         //Check if value is a table to stack or stackable
         this.lastParsedIsStackable = false;
+
+        if (val[0] == '*' && vars.TryGetValue(val.Substring(1), out ret))
+        {
+            return ret;
+        }
 
         //Include other DMON files
         if (val.ToLower().StartsWith("include "))
@@ -51,12 +56,12 @@ internal class DMON
 
             foreach (string path in includePaths)
             {
-                if (File.Exists(path + "\\" + file))
+                if (File.Exists(Path.Combine(path, file)))
                 {
                     this.lastParsedIsStackable = true;
                     // A fresh parser reads the included file, so its variables and nullkey
                     // numbering stay separate. If no folder has the file, this throws.
-                    return new DMON().Parse(File.ReadAllText(path + "\\" + file));
+                    return new DMON().Parse(File.ReadAllText(Path.Combine(path, file)));
                 }
             }
             throw new Exception("Could not find include file " + file + ". Are your include paths correct?");
@@ -170,8 +175,8 @@ internal class DMON
 
     /// <summary>
     /// Reads one line at a time, split on single spaces, so tokens need exactly one space between
-    /// them, e.g. "a = 5" or "block {". Lines with fewer than two tokens are skipped. A closing
-    /// brace only counts with a second token, e.g. a trailing space.
+    /// them, e.g. "a = 5" or "block {". Lines with fewer than two tokens are skipped, except a
+    /// closing brace.
     /// </summary>
     public DMONTable<object> Parse(string parseMe) {
         //Parsing one line at a time in a foreach loop
@@ -185,7 +190,7 @@ internal class DMON
             //Trim preceding whitespaces
             string trimmed = line.TrimStart(null);
             string[] split = trimmed.Split(' ');
-            if (split.Length < 2) {
+            if (split.Length < 2 && split[0] != "}") {
                 continue;
             }
 

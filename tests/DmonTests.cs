@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 public class DmonTests
@@ -13,11 +14,12 @@ public class DmonTests
     [Fact]
     public void ParsesValuesTablesAndVariablesIntoAClass()
     {
-        string text = "name = \"Big Hoodoo\"\nage = 42\nalive = true\n*speed = 5\nstats {\n  hp = 10\n  tag = 'x'\n} \n";
+        string text = "name = \"Big Hoodoo\"\nage = 42\nalive = true\n*speed = 5\nstats {\n  hp = 10\n  tag = 'x'\n}\nrun = *speed\n";
 
         DMONTable<object> root = new DMON().Parse(text);
 
-        Assert.Equal(4, root.Count);
+        Assert.Equal(5, root.Count);
+        Assert.Equal(5, root["run"].ExtractValue());
         Assert.Equal("Big Hoodoo", root["name"].ExtractValue());
         Assert.Equal(10, root["stats"]["hp"].ExtractValue());
         Assert.Equal('x', root["stats"]["tag"].ExtractValue());
@@ -26,6 +28,18 @@ public class DmonTests
         Assert.Equal("Big Hoodoo", player.name);
         Assert.Equal(42, player.age);
         Assert.True(player.alive);
+    }
+
+    [Fact]
+    public void AnIncludeIsReadFromTheFirstPathHoldingIt()
+    {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(folder, "child.dmon"), "hp = 7\n");
+        DMON.includePaths = new[] { "no-such-folder", folder };
+
+        DMONTable<object> root = new DMON().Parse("other = include child.dmon\n");
+
+        Assert.Equal(7, root["other"]["hp"].ExtractValue());
     }
 
     [Fact]
