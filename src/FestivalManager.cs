@@ -1457,7 +1457,7 @@ public class FestivalManager : MonoBehaviour
                 PlacingObject mPlace = mObjToRotate.GetComponent<PlacingObject>();
                 mPlace.DisableScriptAndResetMat();
 
-                mObjToRotate.tag = "Vendor";
+                mObjToRotate.tag = mObjToRotate.CompareTag("Stage") ? "Stage" : "Vendor";
                 mObjToRotate = null;
 
                 cameraScript.curObj = null;

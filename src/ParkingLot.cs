@@ -18,7 +18,7 @@ public class ParkingLot : MonoBehaviour
     private float notTaken = 26;
 
     /// <summary>
-    /// Static, so shared by every lot. Nothing here sets it back to false.
+    /// Static, so shared by every lot. An upgrade works it out again (ParkingManager.UpgradeLot).
     /// </summary>
     public static bool lotFull = false;
 

@@ -80,6 +80,9 @@ public class ParkingManager : MonoBehaviour
 
             parkingLotLevels[curParkingLevel].SetActive(true);
 
+            ParkingLot.lotFull = false;
+            lot.showedLotFull = false;
+            lot.SetLotDensity();
         }
     }
 

@@ -727,13 +727,16 @@ public class SaveManager : MonoBehaviour
                 // Saves only while no festival is running.
                 if (!FestivalManager.StartedFestival)
                 {
+                    bool bought = UpgradesManager.stagesBought[UpgradesManager.curType];
                     if (UpgradesManager.movingStage)
                     {
-                        // A stage still being moved is written as not bought.
+                        // A stage still being moved is written as not bought; the live flag is
+                        // put back after the save.
                         UpgradesManager.stagesBought[UpgradesManager.curType] = false;
                     }
 
                     SaveDataToDisk(); 
+                    UpgradesManager.stagesBought[UpgradesManager.curType] = bought;
                 }
             }
         }

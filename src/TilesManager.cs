@@ -358,6 +358,8 @@ public class TilesManager : MonoBehaviour
 
         sellObjWindow.SetActive(false);
         editWin.SetActive(false); //Hide edit Window
+        editMoveBtn.interactable = false;
+        festMan.sellBtn.interactable = false;
 
         // Saves only after tiles, vendor slots and money are all updated, so the save file matches
         // the sale.

@@ -180,6 +180,11 @@ public class BuildingTests
         Assert.False(FoodManager.foodMan.vendorsPurchased[0]);
         Assert.DoesNotContain("\"currentObjectOn\":1,", File.ReadAllText(Game.TileSave));
         Assert.False(Tile(305, 225).tileUsed);
+        Game.Do("TilesManager.EditObjectPlacement", "TilesManager.StartSellObject");
+
+        Game.Do("tap 255 275", "TilesManager.EditObjectPlacement", "drag 255 275 215 275", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.SetStageUnSelected", "tap 215 275");
+        Assert.True(Game.Shown("FestivalManager.mStageInfo"));
         Game.NoErrors();
     }
 

@@ -118,6 +118,8 @@ public class StartAndSaveTests
         Game.Do("UpgradesManager.BuyAStage 2", "background");
         Assert.Contains("\"B3\":false", File.ReadAllText(Game.PlayerSave));
         Assert.True(File.Exists(Game.TileSave));
+        Game.Do("foreground", "FestivalManager.DoneSettingStage");
+        Assert.True(UpgradesManager.stagesBought[2]);
 
         FestivalManager.StartedFestival = true;
         File.Delete(Game.PlayerSave);

@@ -85,6 +85,9 @@ public class VisitorTests
         Game.Do("FestivalManager.StartFestival", "wait 30");
         Assert.DoesNotContain(Object.FindObjectsOfType<SimpleTraffic>(), c => c.isParked);
         Assert.Empty(Visitors);
+        Game.Do("ParkingManager.UpgradeLot", "wait 30");
+        Assert.False(ParkingLot.lotFull);
+        Assert.Contains(Object.FindObjectsOfType<SimpleTraffic>(), c => c.isParked);
         Game.NoErrors();
     }
 
