@@ -130,7 +130,7 @@ public class AdvertisementManager : MonoBehaviour
 
     /// <summary>
     /// If both flags are set, only the double timer counts down. Example: time 125.4 gives minute
-    /// 2, seconds 5.4, shown as "02:05".
+    /// 2, seconds 5, shown as "02:05".
     /// </summary>
     void Update()
     {
@@ -139,7 +139,7 @@ public class AdvertisementManager : MonoBehaviour
             time -= Time.deltaTime;
 
             float minute = Mathf.Floor(time / 60);
-            float seconds = time % 60;
+            float seconds = Mathf.Floor(time % 60);
 
             timerText.text = string.Format("{0:00}:{1:00}", minute, seconds);
 
@@ -156,7 +156,7 @@ public class AdvertisementManager : MonoBehaviour
             time -= Time.deltaTime;
 
             float minute = Mathf.Floor(time / 60);
-            float seconds = time % 60;
+            float seconds = Mathf.Floor(time % 60);
 
             timerText.text = string.Format("{0:00}:{1:00}", minute, seconds);
 

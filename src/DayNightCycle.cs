@@ -41,7 +41,8 @@ public class DayNightCycle : MonoBehaviour {
     public List<StageInformation> curStages = new List<StageInformation>();
 
     /// <summary>
-    /// Index i marks hour 12 + i as handled, covering hours 12 to 23; only SetStages clears it.
+    /// Index i marks hour 12 + i as handled, covering hours 12 to 23; SetStages and
+    /// the day's end (FestivalManager.AddDayToFestival) clear it.
     /// </summary>
     public bool[] updatedCurrentStageTime = new bool[12];
 
@@ -118,8 +119,7 @@ public class DayNightCycle : MonoBehaviour {
         if (paused) {
             Time.timeScale = 0;
         } else {
-            // Resumes at scale 1, not the 1.2 set by RegularTime.
-            Time.timeScale = 1;
+            RegularTime();
         }
     }
     public void PauseTime() {

@@ -152,11 +152,8 @@ public class EmployeeManager : MonoBehaviour
 		// The day's staff cost is taken from the player's cash when the report opens.
 		PlayerManager.UpdateMoneyAmount (-(totalBG + totalJ + totalS)); //Employee cost
 
-		int moneyTotal = PlayerManager.mCurrentCash - 
-			(totalBG + totalJ + totalS + 
-			 Mathf.RoundToInt (MarketingManager.streetVal) + 
-			 Mathf.RoundToInt (MarketingManager.socialVal) + 
-			 Mathf.RoundToInt (MarketingManager.teleVal));
+		// Staff and marketing are already charged, so this is the cash in hand.
+		int moneyTotal = PlayerManager.mCurrentCash;
 
 		moneyMadeText.text = "Money Total: $" + moneyTotal.ToString ();
 		

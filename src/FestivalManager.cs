@@ -289,6 +289,9 @@ public class FestivalManager : MonoBehaviour
         startedWaitPeriodForFestival = false;
         StartedFestival = false;
         waitedFestivalDay = false;
+        hasBand = false;
+        TimelineCoordinator.Global_BandMultiplier = 0;
+        TimelineCoordinator.totalBandCosts = 0;
         UpdateTicketCost();
 	}
 	
@@ -1881,9 +1884,9 @@ public class FestivalManager : MonoBehaviour
 
     #region Debug Things
     /// <summary>
-    /// Clears the employee keys and the saved JSON, restores the starting cash and day 1, clears
-    /// the stage and talent purchases, saves, and reloads the menu. The flags mark this as a reset
-    /// rather than a reopen.
+    /// Clears the employee keys and counts and the saved JSON, restores the starting cash and day
+    /// 1, clears the stage and talent purchases, saves, and reloads the menu. The flags mark this
+    /// as a reset rather than a reopen.
     /// </summary>
     public void ResetGame()
     {
@@ -1910,6 +1913,10 @@ public class FestivalManager : MonoBehaviour
         {
             timeCoord.talentBought[i] = false;
         }
+
+        EmployeeManager.employeeBevGirlAmt = 0;
+        EmployeeManager.employeeJanitorAmt = 0;
+        EmployeeManager.employeeSecurityAmt = 0;
 
         SaveManager.SaveDataToDisk();
 

@@ -397,6 +397,7 @@ public class GameTutorial : MonoBehaviour
             // listener added during the tutorial, then hides the tutorial after a delay.
             FestivalManager.isInGameTutorial = false;
             SaveManager.didTutorial = true;
+            SaveManager.SaveDataToDisk();
             foreach (Button bot in bottomButtons) { if (bot) { bot.interactable = true; } }
             foreach (Button itm in concessionItems) { itm.interactable = true; }
             foreach (Button stg in stageButtons) { stg.interactable = true; }

@@ -117,9 +117,9 @@ public class StageInformation : MonoBehaviour
             lightObjects[i].SetActive(false);
         }
 
-        // Only visitors already at the event are sent wandering; those still walking are left
-        // alone.
-        if (curNPCmotors.Count > 0)
+        // Only a stage with a band playing sends the visitors already at an event wandering;
+        // those still walking are left alone.
+        if (startedBand && curNPCmotors.Count > 0)
         {
             for (int i = 0; i < curNPCmotors.Count; i++)
             {

@@ -63,7 +63,9 @@ public class AdsAndWorldTests
         Game.SkipTutorial();
         Game.Do("AdvertisementManager.ShowAd double");
         Assert.True(Game.Shown("AdvertisementManager.popupDouble"));
-        Game.Do("wait 10");
+        Game.Do("wait 0.3");
+        Assert.Equal("02:59", Game.Text("AdvertisementManager.timerText"));
+        Game.Do("wait 9.7");
         Assert.Matches("^02:4[78]$", Game.Text("AdvertisementManager.timerText"));
         int cash = PlayerManager.mCurrentCash;
         Game.Do("tap 120 150");

@@ -170,6 +170,7 @@ public class FestivalDayTests
         Game.Load();
         Game.SkipTutorial();
         Game.ReadyStage(0, 0, 1);
+        Game.Do("UpgradesManager.BuyAStage 0", "drag 235 235 175 235", "FestivalManager.DoneSettingStage");
         Game.Do("EmployeeManager.IncreaseEmployee beveragegirl", "FestivalManager.StartFestival");
         StageInformation stage = Game.Get<FestivalManager>().stageInfo_Pendulum;
         Game.RunUntil(12, 10);
@@ -209,6 +210,7 @@ public class FestivalDayTests
         Assert.Equal(cash - 1000 - 100, PlayerManager.mCurrentCash);
         Assert.Equal("Stage Crew:      $100", Game.Text("EmployeeManager.mBevGirlText"));
         Assert.Equal("Total Costs: $100", Game.Text("EmployeeManager.totalCostText"));
+        Assert.Equal("Money Total: $" + PlayerManager.mCurrentCash, Game.Text("EmployeeManager.moneyMadeText"));
         Assert.True(Game.Shown("EmployeeManager.mLog"));
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(0, FoodManager.foodMan.currentAmtsSold[0]);

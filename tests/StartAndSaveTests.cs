@@ -134,13 +134,14 @@ public class StartAndSaveTests
         FestivalManager.isInGameTutorial = false;
         PlayerPrefs.SetInt("EmployeeJanitor", 2);
         Game.Do("UpgradesManager.BuyAStage 2", "FestivalManager.DoneSettingStage", "TimelineCoordinator.SelectATalent 0", "HireTalent.HireTalentFunction");
-        Game.Do("FestivalManager.ResetGame", "wait 0.1");
+        Game.Do("EmployeeManager.IncreaseEmployee janitor", "FestivalManager.ResetGame", "wait 0.1");
         Assert.Equal(1, PlayerLoop.loadedLevel);
         Assert.False(PlayerPrefs.HasKey("EmployeeJanitor"));
         Assert.False(File.Exists(Game.TileSave));
         var saved = Newtonsoft.Json.JsonConvert.DeserializeObject<SaveManager.GameData>(File.ReadAllText(Game.PlayerSave));
         Assert.Equal(95000, saved.curCash);
         Assert.False(saved.B3 || saved.talentsBought[0]);
+        Assert.Equal(0, saved.emp_Janitor);
 
         Game.Do("MainMenu.LoadGame", "wait 4");
         Assert.Equal(2, PlayerLoop.loadedLevel);
@@ -166,10 +167,16 @@ public class StartAndSaveTests
         Assert.Equal(0, Time.timeScale);
         Assert.True(Game.Shown("DayNightCycle.pauseMenu"));
         Game.Do("DayNightCycle.PauseUnPause");
-        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1.2f, Time.timeScale);
 
+        Game.SkipTutorial();
+        Game.ReadyStage(0, 0);
         Game.Do("DayNightCycle.LoadMain");
         Assert.Equal(1, PlayerLoop.loadedLevel);
+        Game.Do("MainMenu.LoadGame", "wait 4", "FestivalManager.StartFestival");
+        Assert.True(Game.Shown("FestivalManager.noStagePopup"));
+        Game.ReadyStage(0, 0);
+        Assert.Equal(Game.Get<TimelineCoordinator>().talentMultipliers[0], TimelineCoordinator.Global_BandMultiplier);
 
         Game.Load();
         Game.Do("key Escape");

@@ -52,7 +52,6 @@ public class TutorialTests
 
         Assert.False(FestivalManager.isInGameTutorial);
         Assert.True(Game.Find("GameTutorial.startFestBtn").GetComponent<UnityEngine.UI.Button>().interactable);
-        Game.Do("background");
         Assert.Contains("\"didTutorial\":true", File.ReadAllText(Game.PlayerSave));
         Game.Do("wait 4.8");
         Assert.False(Game.Shown("GameTutorial.tutorialObjects[29]"));
