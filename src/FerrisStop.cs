@@ -10,7 +10,7 @@ public class FerrisStop : MonoBehaviour {
 
 	/// <summary>
 	/// Stops at "StopFerris" only when a visitor waits and a "CanStopFerris" pass has re-armed it
-	/// since the last stop.
+	/// since the last stop, and boards the waiting visitor.
 	/// </summary>
 	void OnTriggerEnter (Collider other){
 
@@ -21,6 +21,7 @@ public class FerrisStop : MonoBehaviour {
 
 					ferrisScript.moveFerris = false;
 					canStop = false;
+					ferrisScript.NextNPC ();
 				}
 			}
 		} else if (other.CompareTag ("CanStopFerris")) {

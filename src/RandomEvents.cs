@@ -100,11 +100,11 @@ public class RandomEvents : MonoBehaviour
         //decide what happens
 
         bool hasAvailNPC = false;
-        // NPCs still entering are skipped when checking for availability. PickRandomNPC does not
-        // skip them, though, so the chosen NPC can be one that is still entering.
+        // NPCs still entering or riding (agent off) are skipped when checking for availability.
+        // PickRandomNPC skips only riders, so the chosen NPC can be one that is still entering.
         foreach (var npc in curNPCs)
         {
-            if(!npc.entering)
+            if(!npc.entering && npc.agent.enabled)
                 hasAvailNPC = true;
         }
 
@@ -173,8 +173,9 @@ public class RandomEvents : MonoBehaviour
 
     NPCMotor PickRandomNPC()
     {
-        // The index falls in 0 to Count-1. This must only be called with a non-empty list.
-        mot = Random.Range(0, curNPCs.Count);
-        return curNPCs[mot];
+        // Riders (agent off) are not picked. This must only be called when someone is not riding.
+        List<NPCMotor> free = curNPCs.FindAll(npc => npc.agent.enabled);
+        mot = Random.Range(0, free.Count);
+        return free[mot];
     }
 }

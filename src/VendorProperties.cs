@@ -18,7 +18,8 @@ public class VendorProperties : MonoBehaviour
     public Transform[] lineSpots;
     public Transform lineExit;
 
-    public bool canGotoVendor = true;
+    /// <summary>A stand takes visitors while its food is in stock.</summary>
+    public bool canGotoVendor { get { return FoodManager.foodMan.currentFoodsBought[vendorNumber] > 0; } }
 
     public void SetPurchase(int price)
     {
@@ -29,10 +30,8 @@ public class VendorProperties : MonoBehaviour
         foodMan.currentAmtsSold[vendorNumber]++;
         foodMan.currentRevSold[vendorNumber] += price;
 
-        // An empty stand takes no more visitors.
         if (foodMan.currentFoodsBought[vendorNumber] <= 0)
         {
-            canGotoVendor = false;
             if (!AwardManager.gaveFirstInventoryZero)
             {
                 AwardManager.GiveAward("FirstInventoryZero");

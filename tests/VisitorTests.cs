@@ -122,6 +122,10 @@ public class VisitorTests
         Assert.Equal(claimed, Visitors.Length);
         GameObject[] tents = Game.Get<CampGround>().tentsToAppear;
         Assert.All(Visitors, v => Assert.Contains(tents, t => Vector3.Distance(t.transform.position, v.transform.position) < 1));
+        cash = PlayerManager.mCurrentCash;
+        Game.Do("wait 30");
+        Assert.Equal(cash, PlayerManager.mCurrentCash);
+        Assert.All(Visitors, v => Assert.Same(Game.Get<FestivalManager>().entPointsCamp, v.entrancePoints));
         Game.NoErrors();
     }
 
@@ -206,11 +210,17 @@ public class VisitorTests
         FerrisWheel wheel = Object.FindObjectOfType<FerrisWheel>();
         Game.WaitFor(() => wheel.curNPCwaiting != null, 120);
         NPCMotor rider = wheel.curNPCwaiting;
-        Game.Do("FerrisWheel.NextNPC", "wait 2");
-        Assert.Contains(wheel.ferrisSpots, s => s.curNPCon == rider);
+        Game.WaitFor(() => wheel.ferrisSpots.Any(s => s.curNPCon == rider), 40);
         Assert.Same(rider.transform.parent, wheel.ferrisSpots.First(s => s.curNPCon == rider).thisTransform);
         Assert.True(wheel.moveFerris);
         Assert.NotEqual(Quaternion.identity, wheel.ferrisWheelObj.localRotation);
+
+        // A random event picks no rider.
+        NPCMotor walker = Inside(1).First(v => v.agent.enabled);
+        RandomEvents.curNPCs.RemoveAll(v => v != rider && v != walker);
+        Game.Get<RandomEvents>().Invoke("DoRandomEvents", 0);
+        Game.Do("wait 0.1");
+        Assert.True(walker.mEmotionScript.problemAlert.activeSelf);
         Game.NoErrors();
     }
 
@@ -221,6 +231,8 @@ public class VisitorTests
         RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
         Game.WaitFor(() => coaster.curNPCwaiting != null, 120);
         NPCMotor passenger = coaster.curNPCwaiting;
+        Game.Do("wait 30");
+        Assert.Same(passenger, coaster.curNPCwaiting);
         Game.Do("RollerCoaster.SetNextPassengers");
         Assert.Same(coaster.coasterSpots.First(s => s.curNPCon == passenger).thisTransform, passenger.transform.parent);
         Game.WaitFor(() => !coaster.coasterFollowScript.IsRunning);
@@ -307,6 +319,8 @@ public class VisitorTests
         Assert.Equal(1000, stand.foodPrice);
         Game.Do("FoodVendorPrices.DecreaseItemCost", "FestivalManager.CloseVendPopup");
 
+        Game.Do(Stand, "drag 305 205 325 205", Place);
+        VendorProperties second = Object.FindObjectsOfType<VendorProperties>().First(v => v != stand);
         FoodManager.foodMan.currentFoodsBought[0] = 1;
         Game.ReadyStage(0, 1);
         stand.foodPrice = 5;
@@ -319,6 +333,7 @@ public class VisitorTests
         inside[1].mEmotionScript.hungerLevel = 1;
         Game.Do("wait 30");
         Assert.Equal(5, stand.MoneyMade);
+        Assert.Equal(0, second.MoneyMade);
         Assert.Equal(0, FoodManager.foodMan.currentFoodsBought[0]);
         Game.NoErrors();
     }

@@ -171,7 +171,8 @@ namespace PopulationEngine {
             }
             mGateWaypoint = mManager.gateEntrancePoints;
 
-            entrancePoints = mManager.entPoints;
+            // A camper reset for the day keeps the camp route ResetForDay gave it.
+            entrancePoints = entering ? entrancePoints : mManager.entPoints;
             currentPlace = entrancePoints[0].name;
             agent.SetDestination(entrancePoints[0].position);
             currentDestination = entrancePoints[0].position;
@@ -732,18 +733,24 @@ namespace PopulationEngine {
                 if (!npcWaypointScript.fWheelScript.moveFerris) {
                     EnterFerris();
                 }
-                //If full, set the npc variable to this currently. When the NPC is done, they will set themselves to exit
-                else {
+                //If moving and nobody waits, set the npc variable to this currently. The wheel's stop boards them
+                else if (!npcWaypointScript.fWheelScript.curNPCwaiting) {
                     npcWaypointScript.fWheelScript.curNPCwaiting = this;
+                }
+                else {
+                    npcWaypointScript.SetSpecialExit();
                 }
             }
             else if (aType == "rollercoaster") {
                 if (!npcWaypointScript.rCoasterScript.movingCoaster) {
                     EnterCoaster();
                 }
-                //If occupied, set the npc variable to this currently. When the NPC is done, they will make another spot open
-                else {
+                //If occupied and nobody waits, set the npc variable to this currently. When the NPC is done, they will make another spot open
+                else if (!npcWaypointScript.rCoasterScript.curNPCwaiting) {
                     npcWaypointScript.rCoasterScript.curNPCwaiting = this;
+                }
+                else {
+                    npcWaypointScript.SetSpecialExit();
                 }                
             }
             else {
