@@ -596,8 +596,8 @@ public class CharacterEmotion : MonoBehaviour {
 
         problemAlert.SetActive(true);
 
-            // A listener is added on every call and never removed, so repeated calls on the same
-            // button run the help several times.
+            // The earlier visitor's listener is removed, so the button helps only this visitor.
+            helpBtn.onClick.RemoveAllListeners();
             helpBtn.onClick.AddListener(npcIssue.SendHelpToNPC);
 
     }

@@ -253,6 +253,9 @@ public class EmployeeManager : MonoBehaviour
 	//The employee amount text and the cost
 	public void UpdateEmployeePricing()
 	{
+		//Just a failsafe incase somehow the values go below 0
+		FinishEmployeeAdditions ();
+
 		empValueText_BevGirl.text = employeeBevGirlAmt.ToString ();
 		empValueText_Janitor.text = employeeJanitorAmt.ToString ();
 		empValueText_Security.text = employeeSecurityAmt.ToString ();
@@ -266,9 +269,6 @@ public class EmployeeManager : MonoBehaviour
 		debugEmpBevGirl = employeeBevGirlAmt;
 		debugEmpJanitor = employeeJanitorAmt;
 		debugEmpSecurity = employeeSecurityAmt;
-
-		//Just a failsafe incase somehow the values go below 0
-		FinishEmployeeAdditions ();
 	}
 
 	/// <summary>

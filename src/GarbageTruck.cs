@@ -22,12 +22,14 @@ public class GarbageTruck : MonoBehaviour
     private Vector3 targetPos;
     private bool doingTrashTakeout;
     private bool beingCalled;
+    private DumpsterFill calledTarget;
+    private Vector3 calledPos;
     public Transform startTransform;
     private bool dumpingTrashPosition;
 
     /// <summary>
-    /// Only one run at a time; a call during a run only sets beingCalled, and that dumpster is not
-    /// queued.
+    /// Only one run at a time; the last dumpster that calls during a run is served once the truck
+    /// is home.
     /// </summary>
     public void TakeOutTrash(DumpsterFill target, Vector3 targetPositionM)
     {
@@ -38,11 +40,14 @@ public class GarbageTruck : MonoBehaviour
             targetPos = targetPositionM;
             actionTypes = ActionType.entering;
             agent.SetDestination(entryPositions[0].position);
+            agent.isStopped = false;
             doingTrashTakeout = true;
         }
         else
         {
             beingCalled = true;
+            calledTarget = target;
+            calledPos = targetPositionM;
         }
     }
 
@@ -87,15 +92,15 @@ public class GarbageTruck : MonoBehaviour
                     else if (curPt == 7)
                     {
                         agent.isStopped = true;
-                        if(beingCalled)
-                        {
-                            SetBeingCalled();
-                        }
                         // The truck teleports home after the last exit point, ready for the next
                         // run.
                         transform.position = startTransform.position;
                         transform.rotation = startTransform.rotation;
                         doingTrashTakeout = false;
+                        if(beingCalled)
+                        {
+                            SetBeingCalled();
+                        }
                     }
                 }
             }
@@ -104,6 +109,7 @@ public class GarbageTruck : MonoBehaviour
 
     private void SetBeingCalled()
     {
-        doingTrashTakeout = false;
+        beingCalled = false;
+        TakeOutTrash(calledTarget, calledPos);
     }
 }

@@ -22,13 +22,14 @@ public class NPCManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A positive amount regenerates and re-collects every tagged police NPC; any other amount
+    /// A positive amount spawns that many and re-collects every tagged police NPC; any other amount
     /// removes the oldest one and throws if the list is empty.
     /// </summary>
     public static void SpawnPolice(int amt)
     {
         if (amt > 0)
         {
+            npcMan.policeGen.totalToSpawn = amt;
             npcMan.policeGen.ManualGeneration();
             // The list is rebuilt from tags so it matches what the generator produced.
             currentPoliceNPC.Clear();
@@ -54,6 +55,7 @@ public class NPCManager : MonoBehaviour
     {
         if (amt > 0)
         {
+            npcMan.maintGen.totalToSpawn = amt;
             npcMan.maintGen.ManualGeneration();
             currentMaintNPC.Clear();
             GameObject[] array = GameObject.FindGameObjectsWithTag("NPC_Maintainence");

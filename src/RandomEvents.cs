@@ -81,8 +81,8 @@ public class RandomEvents : MonoBehaviour
             randScript.StartCoroutine(randScript.CloseEventInFive());
         }
 
-		// A new listener is added on every breakdown and never removed here, so one click repairs
-		// every stage alerted so far.
+		// The earlier stage's listener is removed, so one click repairs only this stage.
+		randScript.SendMtnBtn.onClick.RemoveAllListeners();
 		randScript.SendMtnBtn.onClick.AddListener(stageInfo.RepairStage);
 
         randScript.alertObj.SetActive(true);

@@ -26,14 +26,19 @@ public class StaffAndEventTests
         Assert.NotEqual(start, Tagged("NPC_Police")[0].transform.position);
         Assert.Contains("\"emp_Janitor\":2", System.IO.File.ReadAllText(Game.PlayerSave));
 
-        Game.Do("EmployeeManager.DecreaseEmployee security", "EmployeeManager.DecreaseEmployee security", "EmployeeManager.IncreaseEmployee security");
-        Assert.Equal(1, EmployeeManager.employeeSecurityAmt);
-        Assert.Single(Tagged("NPC_Police"));
+        Game.Do("EmployeeManager.DecreaseEmployee security", "EmployeeManager.DecreaseEmployee security");
+        Assert.Equal("0", Game.Text("EmployeeManager.empValueText_Security"));
+        Assert.Equal("Day: $0", Game.Text("EmployeeManager.empValueCostDayText_Security"));
+        Game.Do("EmployeeManager.IncreaseEmployee security", "EmployeeManager.IncreaseEmployee security");
+        Assert.Equal(2, EmployeeManager.employeeSecurityAmt);
+        Assert.Equal(2, Tagged("NPC_Police").Length);
 
         Game.Load(folder: folder);
         Assert.Single(Tagged("NPC_Maintainence"));
-        Assert.Single(Tagged("NPC_Police"));
+        Assert.Equal(2, Tagged("NPC_Police").Length);
         Assert.Equal("2", Game.Text("EmployeeManager.empValueText_Janitor"));
+        Game.Do("EmployeeManager.IncreaseEmployee security");
+        Assert.Equal(3, Tagged("NPC_Police").Length);
         Game.NoErrors();
     }
 
@@ -78,6 +83,11 @@ public class StaffAndEventTests
         Assert.True(police.doingPolicework);
         Game.WaitFor(() => !police.doingPolicework);
         Assert.False(visitor.agent.isStopped);
+
+        Game.WaitFor(() => Troubled() != null, 200);
+        NPCMotor second = Troubled();
+        Game.Do("press RandomEvents.SendHelpBtn");
+        Game.WaitFor(() => !second.agent.isStopped);
         Game.NoErrors();
     }
 
@@ -182,8 +192,9 @@ public class StaffAndEventTests
         Game.WaitFor(() => bins.Any(b => b.curAmt < 1));
         DumpsterFill emptied = bins.First(b => b.curAmt < 1), waiting = bins.First(b => b != emptied);
         Assert.False(emptied.trash0.activeSelf);
+        Game.WaitFor(() => waiting.curAmt < 1, 240);
+        Assert.False(waiting.trash0.activeSelf);
         Game.WaitFor(() => truck.transform.position == home, 120);
-        Assert.Equal(1, waiting.curAmt);
         Game.NoErrors();
     }
 
