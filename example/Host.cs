@@ -86,26 +86,42 @@ public static class Host
 
     static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
-    /// <summary>The scene's buttons whose usable state the game sets, by the method they are wired to.</summary>
-    static readonly Dictionary<string, string> wiredButtons = new Dictionary<string, string>
+    /// <summary>
+    /// The scene's buttons whose shown and usable state the game sets, and the windows they sit in,
+    /// by the method they are wired to; from the command's object name and arguments.
+    /// </summary>
+    static readonly Dictionary<string, Func<string, string[], string[]>> wiredButtons = new Dictionary<string, Func<string, string[], string[]>>
     {
-        { "TilesManager.StartSellObject", "FestivalManager.sellBtn" }, { "TilesManager.EditObjectPlacement", "TilesManager.editMoveBtn" },
-        { "FestivalManager.RotateStage", "FestivalManager.RotateBtn" }, { "FestivalManager.StartFestival", "FestivalManager.festStartButton" },
+        { "TilesManager.StartSellObject", (o, a) => new[] { "FestivalManager.sellBtn" } },
+        { "TilesManager.EditObjectPlacement", (o, a) => new[] { "TilesManager.editMoveBtn" } },
+        { "TilesManager.SellItem", (o, a) => new[] { "TilesManager.sellObjWindow" } },
+        { "HireTalent.HireTalentFunction", (o, a) => new[] { "HireTalent.obj" } },
+        { "FestivalManager.RotateStage", (o, a) => new[] { "FestivalManager.RotateBtn" } },
+        { "FestivalManager.StartFestival", (o, a) => new[] { "FestivalManager.festStartButton" } },
+        { "FestivalManager.SetVendor", (o, a) => new[] { "FestivalManager.ConstructWindow", Scenes.PropButton(int.Parse(a[0])) } },
+        { "UpgradesManager.BuyAStage", (o, a) => new[] { "UpgradesManager.stageButtons[" + a[0] + "]" } },
+        { "MarketingManager.IncreaseSocial", (o, a) => new[] { "MarketingManager.buttonsToDisable[0]" } },
+        { "MarketingManager.IncreaseStreet", (o, a) => new[] { "MarketingManager.buttonsToDisable[1]" } },
+        { "MarketingManager.IncreaseTele", (o, a) => new[] { "MarketingManager.buttonsToDisable[2]" } },
+        { "TimelineCoordinator.SelectATalent", (o, a) => new[] { "TimelineCoordinator.talentDealershipButtons[" + a[0] + "]" } },
+        { "TalentSelect.SetCurTalent", (o, a) => new[] { "TimelineCoordinator.talentBoughtButtons[" + Find(o).GetComponent<TalentSelect>().talNumber + "]" } },
+        { "TimelineCoordinator.SelectTilelineTile", (o, a) => new[] { a[0] } },
     };
 
     /// <summary>A button wired to Type.Method: calls it on the active component of that type (on the named object's, with "Object:").</summary>
     static void Call(string target, string[] args)
     {
-        if (wiredButtons.TryGetValue(target, out string button) && !Find(button).GetComponent<Button>().interactable)
-        {
-            Console.WriteLine("  the button is not usable now");
-            return;
-        }
         string objectName = null;
         if (target.Contains(':'))
         {
             objectName = target.Substring(0, target.IndexOf(':'));
             target = target.Substring(objectName.Length + 1);
+        }
+        if (wiredButtons.TryGetValue(target, out var buttons) && buttons(objectName, args).Select(Find)
+            .Any(g => !g.activeInHierarchy || g.GetComponent<Button>() != null && !g.GetComponent<Button>().interactable))
+        {
+            Console.WriteLine("  the button is not usable now");
+            return;
         }
         string typeName = target.Substring(0, target.LastIndexOf('.'));
         string methodName = target.Substring(typeName.Length + 1);
@@ -206,6 +222,7 @@ public static class Host
             bool held = i / 2 < Input.touchCount;
             fingers.Add(new Touch { fingerId = i / 2, position = at, deltaPosition = held ? at - Input.GetTouch(i / 2).position : new Vector2(0, 0), phase = held ? TouchPhase.Moved : TouchPhase.Began });
         }
+        if (xy.Length == 0) fingers.AddRange(Input.touches.Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Ended }));
         Input.SetTouches(fingers.ToArray());
         PlayerLoop.Frame();
     }

@@ -19,7 +19,7 @@ public static partial class Scenes
         /// <summary>SaveManager's prefabs, indexed by PlacingObject.objectNumber: the prop types, then the stages.</summary>
         public GameObject[] All { get { return Props.Concat(Stages).ToArray(); } }
 
-        static readonly int[] FoodTypes = { 1, 2, 3, 25, 26, 27, 13, 28, 29, 30, 31, 32 };
+        public static readonly int[] FoodTypes = { 1, 2, 3, 25, 26, 27, 13, 28, 29, 30, 31, 32 };
         static readonly string[] Foods = { "Hot Dog", "Burger", "Sub", "Cookie", "Drink", "Beer", "Grilled Cheese", "Gyro", "Chicken Leg", "Carrot Juice", "Yogurt", "Donut" };
         static readonly string[] StageNames = { "BigTop", "Carousel", "Pendulum", "Funhouse", "Comedy" };
 

@@ -56,6 +56,21 @@ public static partial class Scenes
         6000, 3000, 300, 2500, 1000, 30000, 2000, 1500, 3000, 2500, 2500, 2000, 2000, 2000,
     };
 
+    /// <summary>
+    /// The prop types behind the construct window's misc buttons (PlayerManager.lockedBtns_Misc), in
+    /// order; the concession buttons are the food types. Rides, the ATM, the autograph tent, the
+    /// parking lot, the camping ground and type 23 have no lockable button.
+    /// </summary>
+    public static readonly int[] MiscTypes = { 5, 6, 7, 0, 8, 4, 12, 9, 14, 15, 16, 19, 21, 22 };
+
+    /// <summary>The construct window's button for a prop type.</summary>
+    public static string PropButton(int type)
+    {
+        int food = System.Array.IndexOf(Prefabs.FoodTypes, type), misc = System.Array.IndexOf(MiscTypes, type);
+        return food >= 0 ? "PlayerManager.lockedBtns_Concession[" + food + "]"
+            : misc >= 0 ? "PlayerManager.lockedBtns_Misc[" + misc + "]" : "FestivalManager.ConstructWindow";
+    }
+
     public static readonly int[] StagePrices = { 25000, 30000, 15000, 35000, 20000 };
 
     static void BuildTown()
@@ -328,6 +343,7 @@ public static partial class Scenes
         controls.AddComponent<Camera>().orthographicSize = 250;
         foreach (Behaviour control in new Behaviour[] { controls.AddComponent<CameraMovement>(), controls.AddComponent<TouchCamera>(), controls.AddComponent<SimpleMouseLook>() })
             control.enabled = false;
+        controls.GetComponent<SimpleMouseLook>().lookSensitivity = 2;
         var movers = new GameObject("WorldControls");
         foreach (Behaviour control in new Behaviour[] { movers.AddComponent<MovingObjects>(), movers.AddComponent<Objects>(), movers.AddComponent<TestRaycast>() })
             control.enabled = false;
@@ -358,7 +374,8 @@ public static partial class Scenes
         fest.tutObj = tutorial.gameObject;
 
         Fill(PlayerLoop.SceneObjects, canvas.transform, false, sizes);
-        tutorial.stageButtons = upgrades.stageButtons;
+        // A stage's buy button is the one the game locks and the tutorial opens.
+        tutorial.stageButtons = player.lockedBtns_Stages = upgrades.stageButtons;
         tutorial.talentButtons = timeline.talentDealershipButtons;
         tutorial.startFestBtn = fest.festStartButton;
         foreach (Button b in slots.SelectMany(s => s)) b.gameObject.GetComponent<Text>().enabled = false;

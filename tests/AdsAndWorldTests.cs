@@ -173,7 +173,6 @@ public class AdsAndWorldTests
         Game.Do("touch", "ControlCamera:CameraMovement.set_enabled false", "ControlCamera:TouchCamera.set_enabled true", "touch 640 360", "touch 540 360");
         Assert.True(controls.transform.position.x > 260);
         Game.Do("touch", "ControlCamera:TouchCamera.set_enabled false", "ControlCamera:SimpleMouseLook.set_enabled true");
-        Game.Get<SimpleMouseLook>().lookSensitivity = 2;
         Game.Do("axis Mouse_X 1", "wait 0.02");
         Assert.Equal(2, Camera.main.transform.localEulerAngles.y, 1);
         Game.Do("axis Mouse_X 0");
@@ -199,12 +198,9 @@ public class AdsAndWorldTests
         GameObject stage = GameObject.FindGameObjectWithTag("Stage");
         Camera cam = Camera.main;
         Vector2 from = cam.WorldToScreenPoint(new Vector3(240, 0, 240)), to = cam.WorldToScreenPoint(new Vector3(300, 0, 300));
-        Game.Do("WorldControls:MovingObjects.set_enabled false", "WorldControls:Objects.set_enabled true");
-        Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
-        Game.Do("wait 0.02");
-        Input.SetTouches(new Touch { position = to, phase = TouchPhase.Moved });
-        Game.Do("wait 0.02");
-        Input.SetTouches();
+        Game.Do("WorldControls:MovingObjects.set_enabled false", "WorldControls:Objects.set_enabled true", $"touch {from.x} {from.y}", $"touch {to.x} {to.y}", "touch");
+        Game.Near(new Vector3(295, 0, 295), stage.transform.position);
+        Game.Do($"touch {from.x} {from.y}", $"touch {from.x} {from.y + 50}", "touch");
         Game.Near(new Vector3(295, 0, 295), stage.transform.position);
 
         Game.Do("WorldControls:Objects.set_enabled false", "WorldControls:TestRaycast.set_enabled true", "tap 105 105");

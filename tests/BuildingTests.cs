@@ -50,9 +50,9 @@ public class BuildingTests
         int cash = PlayerManager.mCurrentCash;
         Game.Do("UpgradesManager.BuyAStage 2");
         Assert.Equal(cash, PlayerManager.mCurrentCash);
-        Assert.True(Game.Shown("UpgradesManager.notEnoughMoney"));
         PlayerManager.mCurrentCash = 100;
         Game.Do("UpgradesManager.BuyAStage 3");
+        Assert.True(Game.Shown("UpgradesManager.notEnoughMoney"));
         Assert.Equal(100, PlayerManager.mCurrentCash);
         Assert.False(UpgradesManager.stagesBought[3]);
     }
@@ -63,6 +63,8 @@ public class BuildingTests
         Game.Load();
         FestivalManager.isInGameTutorial = false;
         PlayerManager.mCurrentCash = 500000;
+        for (int i = 0; i < 12; i++) PlayerManager.UnlockItem("Concession", i);
+        for (int i = 0; i < 14; i++) PlayerManager.UnlockItem("Misc", i);
         var fest = Game.Get<FestivalManager>();
         for (int type = 0; type < 33; type++)
         {
@@ -90,16 +92,19 @@ public class BuildingTests
         FestivalManager.isInGameTutorial = false;
         var fest = Game.Get<FestivalManager>();
         PlayerManager.mCurrentCash = 200;
-        Game.Do("FestivalManager.SetVendor 17");
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 17");
         Assert.True(Game.Shown("FestivalManager.lockedNotifier"));
         Assert.Equal(200, PlayerManager.mCurrentCash);
         PlayerManager.mCurrentCash = 50000;
         Game.Get<PlayerManager>().propsLocked[4] = true;
-        Game.Do("FestivalManager.SetVendor 4");
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 4");
+        Assert.Equal(50000, PlayerManager.mCurrentCash);
+        // The cookie stand's button stays locked until its award.
+        Game.Do("FestivalManager.SetVendor 25");
         Assert.Equal(50000, PlayerManager.mCurrentCash);
 
         // The first parking lot must lie on parking ground and touch the road.
-        Game.Do("FestivalManager.SetVendor 18");
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 18");
         Game.Do("FestivalManager.DoneSettingVendor");
         Assert.False(FestivalManager.entranceByStreet);
         Assert.NotNull(fest.mObjToRotate);
@@ -112,6 +117,9 @@ public class BuildingTests
         Game.Do("FestivalManager.OpenConstructWindow");
         Assert.True(Game.Shown("FestivalManager.cannotConstructWindow"));
         Assert.False(Game.Shown("FestivalManager.ConstructWindow"));
+        int cash = PlayerManager.mCurrentCash;
+        Game.Do("FestivalManager.SetVendor 12");
+        Assert.Equal(cash, PlayerManager.mCurrentCash);
         Game.NoErrors();
     }
 
@@ -119,11 +127,11 @@ public class BuildingTests
     {
         FestivalManager.isInGameTutorial = false;
         Game.Do("UpgradesManager.BuyAStage 2", "drag 235 235 255 275", "FestivalManager.DoneSettingStage",
-            "FestivalManager.SetVendor 1", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.SetVendor 0", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.SetVendor 17", "drag 305 205 345 205", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.SetVendor 11", "drag 305 205 365 205", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.SetVendor 18", "drag 105 25 105 5", "FestivalManager.DoneSettingVendor");
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 1", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 0", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 17", "drag 305 205 345 205", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 11", "drag 305 205 365 205", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 18", "drag 105 25 105 5", "FestivalManager.DoneSettingVendor");
     }
 
     [Fact]

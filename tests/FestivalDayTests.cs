@@ -50,6 +50,9 @@ public class FestivalDayTests
         Assert.True(Game.Shown("HireTalent.obj"));
         Game.Do("HireTalent.HireTalentFunction");
         Assert.Equal(85000, PlayerManager.mCurrentCash);
+        Game.Find("HireTalent.obj").SetActive(false);
+        Game.Do("TimelineCoordinator.SelectATalent 2");
+        Assert.False(Game.Shown("HireTalent.obj"));
         Button shop = Game.Get<TimelineCoordinator>().talentDealershipButtons[2];
         Assert.False(shop.interactable);
         Assert.Equal(Color.grey, shop.GetComponent<Image>().color);
@@ -78,6 +81,10 @@ public class FestivalDayTests
         Assert.Equal("DJ Glowstick", Game.Text("Stage3Slot2"));
         Assert.True(Game.Find("Stage3Slot2").GetComponent<Text>().enabled);
         Assert.False(Game.Find("Stage3Slot2").GetComponent<Button>().interactable);
+        Game.Do("TimelineCoordinator.SelectTilelineTile Stage3Slot2");
+        Assert.False(Game.Shown("TimelineCoordinator.talScrollBox"));
+        Game.Do("TimelineCoordinator.SelectTilelineTile Stage3Slot4", "Talent5:TalentSelect.SetCurTalent", "TimelineCoordinator.CancelTimelineTile");
+        Assert.False(Game.Find("Talent5").GetComponent<TalentSelect>().highlight.activeSelf);
         StageInformation stage = Game.Get<FestivalManager>().stageInfo_Pendulum;
         Assert.Equal("Band", stage.eventTimeStrings[2]);
         Assert.Equal(4, stage.eventBandNumber[2]);
@@ -114,7 +121,7 @@ public class FestivalDayTests
         Assert.Equal("Congratulations on your new festival!", Game.Text("AwardManager.awardTextDescription"));
         Assert.Equal("Wait for it...", Game.Text("FestivalManager.curFestDayText"));
         Assert.Equal("11:50 am", Game.Text("DayNightCycle.mTimeText"));
-        Game.Do("wait 4.2");
+        Game.Do("wait 4.2", "FestivalManager.StartFestival");
         Assert.True(FestivalManager.StartedFestival);
         Assert.Equal("Day: 1", Game.Text("FestivalManager.curFestDayText"));
         Assert.Equal("Rating: 1", Game.Text("FestivalManager.mRatingText"));

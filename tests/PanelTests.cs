@@ -28,6 +28,8 @@ public class PanelTests
         Assert.True(Game.Shown("MarketingManager.tooMuchAdvCost"));
         Assert.All(MarketingButtons, b => Assert.False(b.interactable));
         Assert.Equal(0.3f, MarketingManager.Global_AdvertisementMultiplier, 5);
+        Game.Do("MarketingManager.IncreaseTele");
+        Assert.Equal("$ 1,000", Game.Text("MarketingManager.teleTextAmt"));
         Game.NoErrors();
     }
 

@@ -173,8 +173,8 @@ public class StaffAndEventTests
     {
         Game.Load();
         Game.SkipTutorial();
-        Game.Do("FestivalManager.SetVendor 16", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.SetVendor 16", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor");
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor");
         DumpsterFill[] bins = Object.FindObjectsOfType<DumpsterFill>();
         GarbageTruck truck = Game.Get<GarbageTruck>();
         Vector3 home = truck.transform.position;
@@ -207,7 +207,7 @@ public class StaffAndEventTests
     {
         Game.Load();
         Game.SkipTutorial();
-        Game.Do("FestivalManager.SetVendor 16", "FestivalManager.DoneSettingVendor");
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "FestivalManager.DoneSettingVendor");
         DumpsterFill bin = Object.FindObjectOfType<DumpsterFill>();
         FestivalManager.totalCrowd = crowd;
         float before = bin.curAmt;

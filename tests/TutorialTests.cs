@@ -40,14 +40,14 @@ public class TutorialTests
         Step(tutorial, 17, "EmployeeManager.IncreaseEmployee beveragegirl", "EmployeeManager.IncreaseEmployee janitor", "EmployeeManager.IncreaseEmployee security");
         Step(tutorial, 19, "press GameTutorial.manageItems[3]", "press GameTutorial.buttons[10]");
         Step(tutorial, 20, "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 18", "drag 105 25 105 5", "FestivalManager.DoneSettingVendor");
-        Step(tutorial, 21, "FestivalManager.SetVendor 1", "press GameTutorial.concessionItems[0]");
+        Step(tutorial, 21, "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 1", "press GameTutorial.concessionItems[0]");
         Step(tutorial, 22, "FestivalManager.DoneSettingVendor");
         Step(tutorial, 23, "tap 305 205", "FoodVendorPrices.IncreaseItemCost");
-        Step(tutorial, 24, "FestivalManager.CloseVendPopup", "FestivalManager.SetVendor 26", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor");
+        Step(tutorial, 24, "FestivalManager.CloseVendPopup", "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 26", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor");
         Step(tutorial, 25, "tap 325 205", "FoodVendorPrices.IncreaseItemCost");
-        Step(tutorial, 26, "FestivalManager.CloseVendPopup", "FestivalManager.SetVendor 4", "press GameTutorial.miscItems[5]");
+        Step(tutorial, 26, "FestivalManager.CloseVendPopup", "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 4", "press GameTutorial.miscItems[5]");
         Step(tutorial, 27, "drag 305 205 345 205", "FestivalManager.DoneSettingVendor");
-        Step(tutorial, 28, "FestivalManager.SetVendor 12", "press GameTutorial.miscItems[6]");
+        Step(tutorial, 28, "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 12", "press GameTutorial.miscItems[6]");
         Step(tutorial, 29, "drag 305 205 365 205", "FestivalManager.DoneSettingVendor");
 
         Assert.False(FestivalManager.isInGameTutorial);

@@ -31,7 +31,7 @@ public class VisitorTests
         return inside;
     }
 
-    const string Stand = "FestivalManager.SetVendor 1", Place = "FestivalManager.DoneSettingVendor";
+    const string Open = "FestivalManager.OpenConstructWindow", Stand = "FestivalManager.SetVendor 1", Place = "FestivalManager.DoneSettingVendor";
 
     [Fact]
     public void CarsDriveTheirLanesAndParkOnceTheDayStarts()
@@ -151,7 +151,7 @@ public class VisitorTests
     [Fact]
     public void HungryVisitorsQueueAndPayAtAFoodStand()
     {
-        Festival(Stand, Place);
+        Festival(Open, Stand, Place);
         VendorProperties stand = Object.FindObjectOfType<VendorProperties>();
         NPCMotor[] hungry = Inside(3).Take(3).ToArray();
         foreach (NPCMotor v in hungry) v.mEmotionScript.hungerLevel = 1;
@@ -174,7 +174,7 @@ public class VisitorTests
     [InlineData(3, 7, false)]
     public void AVisitorPaysWhatItsWealthAllows(int wealth, int price, bool pays)
     {
-        Festival(Stand, Place);
+        Festival(Open, Stand, Place);
         VendorProperties stand = Object.FindObjectOfType<VendorProperties>();
         stand.foodPrice = price;
         NPCMotor v = Inside(1)[0];
@@ -187,7 +187,7 @@ public class VisitorTests
     [Fact]
     public void VisitorsUseTheToiletAndTheATM()
     {
-        Festival("FestivalManager.SetVendor 0", Place, "FestivalManager.SetVendor 17", "drag 305 205 345 205", Place);
+        Festival(Open, "FestivalManager.SetVendor 0", Place, Open, "FestivalManager.SetVendor 17", "drag 305 205 345 205", Place);
         NPCMotor[] inside = Inside(2);
         inside[0].mEmotionScript.bladderLevel = 1;
         inside[1].mEmotionScript.cashAmount = 10;
@@ -206,7 +206,7 @@ public class VisitorTests
     [Fact]
     public void VisitorsQueueForTheFerrisWheelAndRideIt()
     {
-        Festival("FestivalManager.SetVendor 10", "drag 305 205 145 205", Place);
+        Festival(Open, "FestivalManager.SetVendor 10", "drag 305 205 145 205", Place);
         FerrisWheel wheel = Object.FindObjectOfType<FerrisWheel>();
         Game.WaitFor(() => wheel.curNPCwaiting != null, 120);
         NPCMotor rider = wheel.curNPCwaiting;
@@ -227,7 +227,7 @@ public class VisitorTests
     [Fact]
     public void VisitorsQueueForTheCoasterRideItAndLeaveByItsExit()
     {
-        Festival("FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
+        Festival(Open, "FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
         RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
         Game.WaitFor(() => coaster.curNPCwaiting != null, 120);
         NPCMotor passenger = coaster.curNPCwaiting;
@@ -308,7 +308,7 @@ public class VisitorTests
     {
         Game.Load();
         Game.SkipTutorial();
-        Game.Do(Stand, Place, "tap 305 205", "FoodVendorPrices.IncreaseItemCost", "FoodVendorPrices.IncreaseItemCost");
+        Game.Do(Open, Stand, Place, "tap 305 205", "FoodVendorPrices.IncreaseItemCost", "FoodVendorPrices.IncreaseItemCost");
         VendorProperties stand = Object.FindObjectOfType<VendorProperties>();
         Assert.Equal(7, stand.foodPrice);
         Assert.Equal("$7", Game.Text("FoodVendorPrices.itemCostText"));
@@ -319,7 +319,7 @@ public class VisitorTests
         Assert.Equal(1000, stand.foodPrice);
         Game.Do("FoodVendorPrices.DecreaseItemCost", "FestivalManager.CloseVendPopup");
 
-        Game.Do(Stand, "drag 305 205 325 205", Place);
+        Game.Do(Open, Stand, "drag 305 205 325 205", Place);
         VendorProperties second = Object.FindObjectsOfType<VendorProperties>().First(v => v != stand);
         FoodManager.foodMan.currentFoodsBought[0] = 1;
         Game.ReadyStage(0, 1);

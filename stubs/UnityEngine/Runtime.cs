@@ -135,6 +135,9 @@ namespace UnityEngine
             Array.Copy(held, wasHeld, held.Length);
             lastKeys.Clear();
             lastKeys.UnionWith(keys);
+            // A finger that ended is gone; one still held reports no movement until it moves.
+            currentTouches = currentTouches.Where(t => t.phase != TouchPhase.Ended)
+                .Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
         }
 
         internal static void Reset()
