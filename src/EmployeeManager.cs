@@ -231,7 +231,9 @@ public class EmployeeManager : MonoBehaviour
 			// Removes one spawned worker to match the lower count.
 			employeeBevGirlAmt--;
 			if (NPCManager.currentMaintNPC.Count > 0)
+			{
 				NPCManager.SpawnMaintainence(-1);
+			}
 		}
 		
 		else if (type == "janitor") 
@@ -243,7 +245,9 @@ public class EmployeeManager : MonoBehaviour
 		{
 			employeeSecurityAmt--;
 			if (NPCManager.currentPoliceNPC.Count > 0)
+			{
 				NPCManager.SpawnPolice(-1);
+			}
 		}
 
 		UpdateEmployeePricing ();

@@ -185,7 +185,8 @@ public class StageInformation : MonoBehaviour
     //this method sends people (neighborhood) to the stage if its not broken when they call it
     public void SendAttendeesToStage()
     {
-        // Visitors already at an event, leaving or gone from the festival, or walking to it are skipped.
+        // Visitors already at an event, leaving or gone from the festival, or walking to it are
+        // skipped.
         if (!stageBroken)
         {
             //loop through list to send them all        

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A food stand: its queue, its price and its takings. vendorNumber is its food type in FoodManager.
+/// A food stand: its queue, its price and its takings. vendorNumber is its food type in
+/// FoodManager.
 /// </summary>
 public class VendorProperties : MonoBehaviour
 {
@@ -19,7 +20,10 @@ public class VendorProperties : MonoBehaviour
     public Transform lineExit;
 
     /// <summary>A stand takes visitors while its food is in stock.</summary>
-    public bool canGotoVendor { get { return FoodManager.foodMan.currentFoodsBought[vendorNumber] > 0; } }
+    public bool canGotoVendor
+    {
+        get { return FoodManager.foodMan.currentFoodsBought[vendorNumber] > 0; }
+    }
 
     public void SetPurchase(int price)
     {

@@ -97,10 +97,9 @@ public class AdsAndWorldTests
     public void TheLeaderboardIsSetOnceAndItsButtonsPostAndShowScores()
     {
         Social.scores.Clear();
-        string signIns = Printed("wait 0");
         Game.Load();
         new GameObject("SecondInit").AddComponent<LeaderboardInit>().leaderboardIds.LEADERBOARDID = "festival.attendees";
-        signIns = Printed("wait 0.1");
+        Assert.Equal(2, Printed("wait 0.1").Split("sign-in").Length);
         Assert.Equal("festival.attendees", LeaderboardManager.LEADERBOARDID);
         Assert.True(LeaderboardManager.LEADERBOARD_INIT_IS_INITIALIZED);
         Assert.Null(GameObject.Find("LeaderboardInit"));

@@ -126,7 +126,7 @@ public class FestivalDayTests
         Assert.Equal("Day: 1", Game.Text("FestivalManager.curFestDayText"));
         Assert.Equal("Rating: 1", Game.Text("FestivalManager.mRatingText"));
         Assert.Equal(10, FestivalManager.totalCrowd);
-        Assert.StartsWith("Attendees: ", Game.Text("ReportsManager.curAttendeesText"));
+        Assert.Equal("Attendees: 0", Game.Text("ReportsManager.curAttendeesText"));
         Game.Do("wait 33");
         Assert.Equal("You'll need to place trash cans around your festival.", Game.Text("AwardManager.awardTextDescription"));
         Game.Do("wait 8.4");

@@ -14,16 +14,14 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return 0.02f; } }
         public static float deltaTime { get { return unscaledDeltaTime * scale; } }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 
         internal static void Advance()
         {
             time += deltaTime;
-            unscaledTime += unscaledDeltaTime;
         }
 
-        internal static void Reset() { scale = 1; time = 0; unscaledTime = 0; }
+        internal static void Reset() { scale = 1; time = 0; }
     }
 
     public static class Random
@@ -260,8 +258,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         internal Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
         public RequireComponent(Type t0, Type t1, Type t2) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
     }
 }
