@@ -995,8 +995,7 @@ public class FestivalManager : MonoBehaviour
                         parkingPopup.SetActive(true);
                         objectSelected = true;
                         // Only the parking popup sets windowOpen, which blocks taps until
-                        // SetWindowOpenClose(false) is called. CloseParkingPopup does not reset
-                        // windowOpen.
+                        // CloseParkingPopup calls SetWindowOpenClose(false).
                         SetWindowOpenClose(true);
                     }
 
@@ -1154,6 +1153,7 @@ public class FestivalManager : MonoBehaviour
         parkingPopup.SetActive(false);
         parkingLotInfoScript.parkingProps = null;
         objectSelected = false;
+        SetWindowOpenClose(false);
     }
 
     public void CloseDumpsterPopup()
@@ -1362,7 +1362,7 @@ public class FestivalManager : MonoBehaviour
     {
         objectSelected = false;
         mObjToRotate = null;
-        SetVendorPlacementOff();
+        StopEditing();
     }
 
     public void SetCameraMove(bool property)

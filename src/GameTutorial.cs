@@ -396,6 +396,7 @@ public class GameTutorial : MonoBehaviour
             // Final stage: clears the tutorial flags, unlocks every control and strips every
             // listener added during the tutorial, then hides the tutorial after a delay.
             FestivalManager.isInGameTutorial = false;
+            timeCoord.UpdateStages();
             SaveManager.didTutorial = true;
             SaveManager.SaveDataToDisk();
             foreach (Button bot in bottomButtons) { if (bot) { bot.interactable = true; } }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using BE;
@@ -22,14 +23,14 @@ public class GarbageTruck : MonoBehaviour
     private Vector3 targetPos;
     private bool doingTrashTakeout;
     private bool beingCalled;
-    private DumpsterFill calledTarget;
-    private Vector3 calledPos;
+    private readonly Queue<(DumpsterFill target, Vector3 pos)> called =
+        new Queue<(DumpsterFill, Vector3)>();
     public Transform startTransform;
     private bool dumpingTrashPosition;
 
     /// <summary>
-    /// Only one run at a time; the last dumpster that calls during a run is served once the truck
-    /// is home.
+    /// Only one run at a time; the dumpsters that call during a run are served in order once the
+    /// truck is home.
     /// </summary>
     public void TakeOutTrash(DumpsterFill target, Vector3 targetPositionM)
     {
@@ -46,8 +47,7 @@ public class GarbageTruck : MonoBehaviour
         else
         {
             beingCalled = true;
-            calledTarget = target;
-            calledPos = targetPositionM;
+            called.Enqueue((target, targetPositionM));
         }
     }
 
@@ -109,7 +109,8 @@ public class GarbageTruck : MonoBehaviour
 
     private void SetBeingCalled()
     {
-        beingCalled = false;
-        TakeOutTrash(calledTarget, calledPos);
+        var next = called.Dequeue();
+        beingCalled = called.Count > 0;
+        TakeOutTrash(next.target, next.pos);
     }
 }

@@ -29,6 +29,7 @@ public class HireTalent : MonoBehaviour
     public void HireTalentFunction()
     {
         timeCoord.HireATalent();
+        obj.SetActive(false);
         // During tutorial stages 3 to 5, hiring disables the remaining talent options.
         if (FestivalManager.isInGameTutorial && (GameTutScript.currentTutorialStage == 3 || GameTutScript.currentTutorialStage == 4 || GameTutScript.currentTutorialStage == 5))
         {

@@ -33,12 +33,12 @@ public class ParkingManager : MonoBehaviour
 
         parkingLotLevels[curParkingLevel].SetActive(true);
 
-        // At max level the label shows the raw level, 2, and the upgrade price of level 2. Below
-        // max it shows level + 1 and the next level's price. upgradeAmts needs at least 3 entries.
+        // The label shows level + 1. At max level it shows the upgrade price of level 2, below max
+        // the next level's price. upgradeAmts needs at least 3 entries.
         if (curParkingLevel >= 2)
         {
             curParkingLevel = 2;
-            curLevelText.text = "Level: " + curParkingLevel.ToString();
+            curLevelText.text = "Level: " + (curParkingLevel + 1).ToString();
             upgradeText.text = "Upgrade " + upgradeAmts[curParkingLevel].ToString("n0");
         }
         else
@@ -63,7 +63,7 @@ public class ParkingManager : MonoBehaviour
             if (curParkingLevel >= 2)
             {
                 curParkingLevel = 2;
-                curLevelText.text = "Level: " + curParkingLevel.ToString();
+                curLevelText.text = "Level: " + (curParkingLevel + 1).ToString();
                 upgradeText.text = "Upgrade " + upgradeAmts[curParkingLevel].ToString("n0");
             }
             else

@@ -360,6 +360,7 @@ public class TilesManager : MonoBehaviour
         editWin.SetActive(false); //Hide edit Window
         editMoveBtn.interactable = false;
         festMan.sellBtn.interactable = false;
+        festMan.SetVendorPlacementOff();
 
         // Saves only after tiles, vendor slots and money are all updated, so the save file matches
         // the sale.

@@ -143,7 +143,9 @@ public class BuildingTests
         Assert.True(Game.Shown("FestivalManager.mStageInfo"));
         Assert.Equal(1, Game.Find("StageInfoPopup.healthSlider").GetComponent<Slider>().value);
         Assert.True(Game.Find("TilesManager.editMoveBtn").GetComponent<Button>().interactable);
-        Game.Do("FestivalManager.SetStageUnSelected", "tap 305 205");
+        Game.Do("FestivalManager.SetStageUnSelected");
+        Assert.False(Game.Find("TilesManager.editMoveBtn").GetComponent<Button>().interactable);
+        Game.Do("tap 305 205");
         Assert.True(Game.Shown("FestivalManager.vendPopup"));
         Assert.Equal("Hot Dog Stand", Game.Text("TilePropInfo.titleNameUI"));
         Assert.Equal("Inventory: 50", Game.Text("TilePropInfo.inventoryVendUI"));
@@ -158,7 +160,7 @@ public class BuildingTests
         Game.Do("FestivalManager.CloseVendPopup", "tap 105 5");
         Assert.True(Game.Shown("FestivalManager.parkingPopup"));
         Assert.Equal("Filled: 0%", Game.Text("TilePropInfo_ParkingLot.parkingSpacesTakenText"));
-        Game.Do("FestivalManager.CloseParkingPopup", "FestivalManager.CloseWindow");
+        Game.Do("FestivalManager.CloseParkingPopup");
 
         // During a festival the popups open, but moving and selling are not offered.
         FestivalManager.StartedFestival = true;
@@ -188,6 +190,8 @@ public class BuildingTests
         Assert.False(FoodManager.foodMan.vendorsPurchased[0]);
         Assert.DoesNotContain("\"currentObjectOn\":1,", File.ReadAllText(Game.TileSave));
         Assert.False(Tile(305, 225).tileUsed);
+        Assert.True(Game.Find("FestivalManager.festStartButton").GetComponent<Button>().interactable);
+        Assert.False(Game.Shown("FestivalManager.mMoveStageButtons"));
         Game.Do("TilesManager.EditObjectPlacement", "TilesManager.StartSellObject");
 
         Game.Do("tap 255 275", "TilesManager.EditObjectPlacement", "drag 255 275 215 275", "FestivalManager.DoneSettingVendor",
@@ -223,6 +227,7 @@ public class BuildingTests
         Game.Do("ParkingManager.UpgradeLot", "ParkingManager.UpgradeLot");
         Assert.Equal(60000, PlayerManager.mCurrentCash);
         Assert.Equal(2, ParkingManager.curParkingLevel);
+        Assert.Equal("Level: 3", Game.Text("ParkingManager.curLevelText"));
         Game.NoErrors();
     }
 }

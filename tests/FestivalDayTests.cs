@@ -50,7 +50,7 @@ public class FestivalDayTests
         Assert.True(Game.Shown("HireTalent.obj"));
         Game.Do("HireTalent.HireTalentFunction");
         Assert.Equal(85000, PlayerManager.mCurrentCash);
-        Game.Find("HireTalent.obj").SetActive(false);
+        Assert.False(Game.Shown("HireTalent.obj"));
         Game.Do("TimelineCoordinator.SelectATalent 2");
         Assert.False(Game.Shown("HireTalent.obj"));
         Button shop = Game.Get<TimelineCoordinator>().talentDealershipButtons[2];
@@ -61,6 +61,8 @@ public class FestivalDayTests
         PlayerManager.mCurrentCash = 100;
         Game.Do("TimelineCoordinator.SelectATalent 3");
         Assert.True(Game.Shown("TimelineCoordinator.notEnoughMoney"));
+        Game.Do("HireTalent.HireTalentFunction");
+        Assert.Equal(100, PlayerManager.mCurrentCash);
         Assert.False(Game.Get<TimelineCoordinator>().talentBought[3]);
         Game.NoErrors();
     }

@@ -174,7 +174,8 @@ public class StaffAndEventTests
         Game.Load();
         Game.SkipTutorial();
         Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "FestivalManager.DoneSettingVendor",
-            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor");
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "drag 305 205 325 205", "FestivalManager.DoneSettingVendor",
+            "FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 16", "drag 305 205 345 205", "FestivalManager.DoneSettingVendor");
         DumpsterFill[] bins = Object.FindObjectsOfType<DumpsterFill>();
         GarbageTruck truck = Game.Get<GarbageTruck>();
         Vector3 home = truck.transform.position;
@@ -190,10 +191,14 @@ public class StaffAndEventTests
         Assert.Equal(1, bins[0].curAmt);
         Assert.NotEqual(home, truck.transform.position);
         Game.WaitFor(() => bins.Any(b => b.curAmt < 1));
-        DumpsterFill emptied = bins.First(b => b.curAmt < 1), waiting = bins.First(b => b != emptied);
+        DumpsterFill emptied = bins.First(b => b.curAmt < 1);
+        Assert.Equal(3, bins.Length);
         Assert.False(emptied.trash0.activeSelf);
-        Game.WaitFor(() => waiting.curAmt < 1, 240);
-        Assert.False(waiting.trash0.activeSelf);
+        foreach (DumpsterFill waiting in bins.Where(b => b != emptied))
+        {
+            Game.WaitFor(() => waiting.curAmt < 1, 240);
+            Assert.False(waiting.trash0.activeSelf);
+        }
         Game.WaitFor(() => truck.transform.position == home, 120);
         Game.NoErrors();
     }

@@ -53,6 +53,7 @@ public class TutorialTests
         Assert.False(FestivalManager.isInGameTutorial);
         Assert.True(Game.Find("GameTutorial.startFestBtn").GetComponent<UnityEngine.UI.Button>().interactable);
         Assert.Contains("\"didTutorial\":true", File.ReadAllText(Game.PlayerSave));
+        Assert.True(Game.Find("Stage1Slot2").GetComponent<UnityEngine.UI.Button>().interactable);
         Game.Do("wait 4.8");
         Assert.False(Game.Shown("GameTutorial.tutorialObjects[29]"));
         Assert.True(Game.Shown("GameTutorial.final_Part"));
