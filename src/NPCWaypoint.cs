@@ -399,14 +399,14 @@ public class NPCWaypoint : MonoBehaviour
                             }
                             else
                             {
-                                ResetRandom();
                                 goingThroughPoints = false;
+                                ResetRandom();
                             }
                         }
                         else
                         {
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -464,8 +464,8 @@ public class NPCWaypoint : MonoBehaviour
                         else
                         {
                             npcIsInLine = false;
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -498,8 +498,8 @@ public class NPCWaypoint : MonoBehaviour
                         }
                         else
                         {
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -546,8 +546,8 @@ public class NPCWaypoint : MonoBehaviour
                         else
                         {
                             npcIsInLine = false;
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -580,8 +580,8 @@ public class NPCWaypoint : MonoBehaviour
                         }
                         else
                         {
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -628,8 +628,8 @@ public class NPCWaypoint : MonoBehaviour
                         else
                         {
                             npcIsInLine = false;
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -662,8 +662,8 @@ public class NPCWaypoint : MonoBehaviour
                         }
                         else
                         {
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }
@@ -710,8 +710,8 @@ public class NPCWaypoint : MonoBehaviour
                         else
                         {
                             npcIsInLine = false;
-                            ResetRandom();
                             goingThroughPoints = false;
+                            ResetRandom();
                         }
                     }
                 }

@@ -102,6 +102,7 @@ public class RollerCoaster : MonoBehaviour
                 }                
             }   
         }
+        movingCoaster = false;
 
         // The waiting NPC is sent to board only after riders have been unloaded and their spots
         // freed.

@@ -221,13 +221,21 @@ public class VisitorTests
         Game.Get<RandomEvents>().Invoke("DoRandomEvents", 0);
         Game.Do("wait 0.1");
         Assert.True(walker.mEmotionScript.problemAlert.activeSelf);
+
+        // The rider gets off when the next visitor takes the seat, and nobody stands at the line start.
+        Game.WaitFor(() => rider.agent.enabled, 200);
+        Assert.Null(rider.transform.parent);
+        Game.Do("wait 60");
+        Vector3 lineStart = wheel.GetComponent<LineWalker>().NPCDestination_Start.position;
+        Assert.DoesNotContain(Visitors, v => Vector3.Distance(v.transform.position, lineStart) < 5 &&
+            v.GetComponent<NPCWaypoint>().curSpecialAction == NPCWaypoint.specialAction.GoingToLineStart);
         Game.NoErrors();
     }
 
     [Fact]
     public void VisitorsQueueForTheCoasterRideItAndLeaveByItsExit()
     {
-        Festival(Open, "FestivalManager.SetVendor 24", "drag 305 205 385 205", Place);
+        Festival(Open, "FestivalManager.SetVendor 24", "drag 305 205 385 205", Place, Open, "FestivalManager.SetVendor 0", Place);
         RollerCoaster coaster = Object.FindObjectOfType<RollerCoaster>();
         Game.WaitFor(() => coaster.curNPCwaiting != null, 120);
         NPCMotor passenger = coaster.curNPCwaiting;
@@ -241,6 +249,15 @@ public class VisitorTests
         Assert.DoesNotContain(coaster.coasterSpots, s => s.curNPCon == passenger);
         Assert.Contains(coaster.coasterSpotLeave, leave => Vector3.Distance(leave.position, passenger.transform.position) < 2);
         Assert.True(passenger.agent.enabled);
+
+        // With the car back and its riders off, the next visitor at the front boards; one waiting
+        // for the next run walks off to a need.
+        Game.WaitFor(() => coaster.coasterSpots.Any(s => s.curNPCon != null), 120);
+        Game.WaitFor(() => coaster.curNPCwaiting != null, 200);
+        NPCMotor next = coaster.curNPCwaiting;
+        next.mEmotionScript.bladderLevel = 1;
+        Game.WaitFor(() => next.GetComponent<NPCWaypoint>().curAction == NPCWaypoint.actionType.toilet);
+        Assert.False(next.agent.isStopped);
         Game.NoErrors();
     }
 

@@ -422,6 +422,7 @@ namespace PopulationEngine {
         /// </summary>
         public void GoToPorto() {
             agent.ResetPath();
+            agent.isStopped = false;
             StopAllCoroutines();
             doingRandom = false;
             if (portoPlaces.Count > 0) {
@@ -450,6 +451,7 @@ namespace PopulationEngine {
         /// </summary>
         public void GoToFood() {
             agent.ResetPath();
+            agent.isStopped = false;
             StopAllCoroutines();
             doingRandom = false;
             if (hungerPlaces_Properties.Count > 0) {
@@ -477,6 +479,7 @@ namespace PopulationEngine {
         /// </summary>
         public void GoToATM() {
             agent.ResetPath();
+            agent.isStopped = false;
             StopAllCoroutines();
             doingRandom = false;
             if (atmPlaces.Count > 0) {
@@ -613,6 +616,8 @@ namespace PopulationEngine {
         }
 
         public void ExitFerris() {
+            transform.parent = null;
+            onFerris = false;
             transform.position = npcWaypointScript.fWheelScript.exitPosSpot.position;
 
             npcWaypointScript.enabled = true;
