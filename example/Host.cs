@@ -96,7 +96,20 @@ public static class Host
         { "TilesManager.EditObjectPlacement", (o, a) => new[] { "TilesManager.editMoveBtn" } },
         { "TilesManager.SellItem", (o, a) => new[] { "TilesManager.sellObjWindow" } },
         { "HireTalent.HireTalentFunction", (o, a) => new[] { "HireTalent.obj" } },
-        { "FestivalManager.RotateStage", (o, a) => new[] { "FestivalManager.RotateBtn" } },
+        { "FestivalManager.RotateStage", (o, a) => new[] { "FestivalManager.mMoveStageButtons", "FestivalManager.RotateBtn" } },
+        { "FestivalManager.DoneSettingVendor", (o, a) => new[] { "FestivalManager.mDoneSettingVendButton" } },
+        { "FestivalManager.DoneSettingStage", (o, a) => new[] { "FestivalManager.mDoneSettingStageButton" } },
+        { "FestivalManager.CloseVendPopup", (o, a) => new[] { "FestivalManager.vendPopup" } },
+        { "FoodVendorPrices.IncreaseItemCost", (o, a) => new[] { "FestivalManager.vendPopup" } },
+        { "FoodVendorPrices.DecreaseItemCost", (o, a) => new[] { "FestivalManager.vendPopup" } },
+        { "FestivalManager.ResetGame", (o, a) => new[] { "UIManager.SettingsObject" } },
+        { "ParkingManager.UpgradeLot", (o, a) => new[] { "FestivalManager.parkingPopup" } },
+        { "GridTiles.BuyExpansion", (o, a) => new[] { "GridTiles.expansionButtons[" + a[0] + "]" } },
+        { "AdvertisementManager.ShowAd", (o, a) => a[0] == "bus" || a[0] == "triple"
+            ? new[] { a[0] == "bus" ? "AdvertisementManager.popupBus" : "AdvertisementManager.popupTriple" } : new string[0] },
+        { "DayNightCycle.LoadMain", (o, a) => new[] { "DayNightCycle.pauseMenu" } },
+        { "TimelineCoordinator.ChooseSelectedTalent", (o, a) => new[] { "TimelineCoordinator.talScrollBox" } },
+        { "TimelineCoordinator.CancelTimelineTile", (o, a) => new[] { "TimelineCoordinator.talScrollBox" } },
         { "FestivalManager.StartFestival", (o, a) => new[] { "FestivalManager.festStartButton" } },
         { "FestivalManager.SetVendor", (o, a) => new[] { "FestivalManager.ConstructWindow", Scenes.PropButton(int.Parse(a[0])) } },
         { "UpgradesManager.BuyAStage", (o, a) => new[] { "UpgradesManager.stageButtons[" + a[0] + "]" } },
@@ -104,7 +117,8 @@ public static class Host
         { "MarketingManager.IncreaseStreet", (o, a) => new[] { "MarketingManager.buttonsToDisable[1]" } },
         { "MarketingManager.IncreaseTele", (o, a) => new[] { "MarketingManager.buttonsToDisable[2]" } },
         { "TimelineCoordinator.SelectATalent", (o, a) => new[] { "TimelineCoordinator.talentDealershipButtons[" + a[0] + "]" } },
-        { "TalentSelect.SetCurTalent", (o, a) => new[] { "TimelineCoordinator.talentBoughtButtons[" + Find(o).GetComponent<TalentSelect>().talNumber + "]" } },
+        { "TalentSelect.SetCurTalent", (o, a) => new[] { "TimelineCoordinator.talScrollBox",
+            "TimelineCoordinator.talentBoughtButtons[" + Find(o).GetComponent<TalentSelect>().talNumber + "]" } },
         { "TimelineCoordinator.SelectTilelineTile", (o, a) => new[] { a[0] } },
     };
 
@@ -117,8 +131,7 @@ public static class Host
             objectName = target.Substring(0, target.IndexOf(':'));
             target = target.Substring(objectName.Length + 1);
         }
-        if (wiredButtons.TryGetValue(target, out var buttons) && buttons(objectName, args).Select(Find)
-            .Any(g => !g.activeInHierarchy || g.GetComponent<Button>() != null && !g.GetComponent<Button>().interactable))
+        if (wiredButtons.TryGetValue(target, out var buttons) && !buttons(objectName, args).Select(Find).All(Usable))
         {
             Console.WriteLine("  the button is not usable now");
             return;
@@ -135,6 +148,14 @@ public static class Host
         object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
         try { m.Invoke(m.IsStatic ? null : comp, values); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+    }
+
+    /// <summary>Shown, usable if a button, and in no window faded out through its CanvasGroup.</summary>
+    static bool Usable(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() != null && !t.GetComponent<CanvasGroup>().interactable) return false;
+        return g.activeInHierarchy && (g.GetComponent<Button>() == null || g.GetComponent<Button>().interactable);
     }
 
     static Type FindType(string name)

@@ -378,6 +378,8 @@ public static partial class Scenes
         tutorial.stageButtons = player.lockedBtns_Stages = upgrades.stageButtons;
         tutorial.talentButtons = timeline.talentDealershipButtons;
         tutorial.startFestBtn = fest.festStartButton;
+        // Move and sell are made usable when something is selected.
+        fest.sellBtn.interactable = tiles.editMoveBtn.interactable = false;
         foreach (Button b in slots.SelectMany(s => s)) b.gameObject.GetComponent<Text>().enabled = false;
     }
 

@@ -46,6 +46,9 @@ public class AdsAndWorldTests
         Game.SkipTutorial();
         BonusBus bus = Game.Get<BonusBus>();
         Vector3 home = bus.transform.position;
+        Game.Do("AdvertisementManager.ShowAd bus", "wait 10");
+        Assert.Empty(Object.FindObjectsOfType<NPCMotor>());
+        Game.WaitFor(() => Game.Shown("AdvertisementManager.popupBus"), 180);
         Game.Do("AdvertisementManager.ShowAd bus");
         Game.WaitFor(() => Object.FindObjectsOfType<NPCMotor>().Length == 2);
         Game.Do("wait 0.1");
@@ -73,6 +76,9 @@ public class AdsAndWorldTests
         Game.Do("wait 140");
         Assert.False(Game.Shown("AdvertisementManager.popupDouble"));
         Assert.Equal("0:00", Game.Text("AdvertisementManager.timerText"));
+        Game.Do("AdvertisementManager.ShowAd triple");
+        Assert.False(AdvertisementManager.isInTriple);
+        Game.WaitFor(() => Game.Shown("AdvertisementManager.popupTriple"), 420);
         Game.Do("AdvertisementManager.ShowAd triple", "tap 140 150");
         Assert.Equal(cash + 500, PlayerManager.mCurrentCash);
         Game.NoErrors();
@@ -85,10 +91,11 @@ public class AdsAndWorldTests
         Game.SkipTutorial();
         Game.Do("ad Skipped", "AdvertisementManager.ShowAd double");
         Assert.False(AdvertisementManager.isInDouble);
+        Game.WaitFor(() => Game.Shown("AdvertisementManager.popupBus"), 180);
         Game.Do("ad Failed", "AdvertisementManager.ShowAd bus");
         Assert.Contains(Host.TakeErrors(), e => e.StartsWith("Video failed to show"));
-        Game.Do("wait 151");
-        Assert.True(Game.Shown("AdvertisementManager.popupBus"));
+        Game.Do("wait 211");
+        Assert.False(Game.Shown("AdvertisementManager.popupBus"));
         Assert.Empty(Object.FindObjectsOfType<NPCMotor>());
         Game.NoErrors();
     }

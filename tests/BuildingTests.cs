@@ -19,6 +19,8 @@ public class BuildingTests
     {
         Game.Load();
         FestivalManager.isInGameTutorial = false;
+        Game.Do("FestivalManager.RotateStage", "FestivalManager.DoneSettingStage", "FestivalManager.DoneSettingVendor",
+            "TilesManager.EditObjectPlacement", "TilesManager.StartSellObject");
         Game.Do("UpgradesManager.BuyAStage 2");
         Assert.Equal(95000 - 15000, PlayerManager.mCurrentCash);
         GameObject stage = Game.Get<FestivalManager>().mObjToRotate.gameObject;
@@ -105,7 +107,7 @@ public class BuildingTests
 
         // The first parking lot must lie on parking ground and touch the road.
         Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 18");
-        Game.Do("FestivalManager.DoneSettingVendor");
+        Game.Do("FestivalManager.DoneSettingStage", "FestivalManager.DoneSettingVendor");
         Assert.False(FestivalManager.entranceByStreet);
         Assert.NotNull(fest.mObjToRotate);
         Game.Do("drag 105 25 305 25");
@@ -175,7 +177,9 @@ public class BuildingTests
     {
         Game.Load();
         PlaceProps();
-        Game.Do("tap 305 205", "TilesManager.EditObjectPlacement");
+        Game.Do("tap 305 205", "TilesManager.EditObjectPlacement", "FoodVendorPrices.IncreaseItemCost", "FestivalManager.CloseVendPopup");
+        Assert.True(Game.Shown("FestivalManager.vendPopup"));
+        Assert.Equal("$5", Game.Text("FoodVendorPrices.itemCostText"));
         Assert.False(Tile(305, 205).tileUsed);
         Game.Do("drag 305 205 305 225", "FestivalManager.DoneSettingVendor", "FestivalManager.CloseVendPopup");
         Assert.True(Tile(305, 225).tileUsed);
@@ -213,6 +217,9 @@ public class BuildingTests
         Assert.True(Game.Shown("GridTiles.exp2[0]"));
         Assert.Contains(Game.Get<FestivalManager>().randomDestinations, d => d.name == "Area2Destination0");
         Assert.Contains("\"expansionsBought\":[false,true,false]", File.ReadAllText(Game.PlayerSave));
+        PlayerManager.mCurrentCash = 300000;
+        Game.Do("GridTiles.BuyExpansion 1");
+        Assert.Equal(300000, PlayerManager.mCurrentCash);
         Game.NoErrors();
     }
 
@@ -221,11 +228,16 @@ public class BuildingTests
     {
         Game.Load();
         Game.Do("ParkingManager.UpgradeLot");
-        Assert.Equal(85000, PlayerManager.mCurrentCash);
+        Assert.Equal(95000, PlayerManager.mCurrentCash);
+        FestivalManager.isInGameTutorial = false;
+        Game.Do("FestivalManager.OpenConstructWindow", "FestivalManager.SetVendor 18", "drag 105 25 105 5", "FestivalManager.DoneSettingVendor", "tap 105 5");
+        int cash = PlayerManager.mCurrentCash;
+        Game.Do("ParkingManager.UpgradeLot");
+        Assert.Equal(cash - 10000, PlayerManager.mCurrentCash);
         Assert.Equal("Level: 2", Game.Text("ParkingManager.curLevelText"));
         Assert.Equal("Upgrade 25,000", Game.Text("ParkingManager.upgradeText"));
         Game.Do("ParkingManager.UpgradeLot", "ParkingManager.UpgradeLot");
-        Assert.Equal(60000, PlayerManager.mCurrentCash);
+        Assert.Equal(cash - 35000, PlayerManager.mCurrentCash);
         Assert.Equal(2, ParkingManager.curParkingLevel);
         Assert.Equal("Level: 3", Game.Text("ParkingManager.curLevelText"));
         Game.NoErrors();

@@ -90,6 +90,9 @@ public class FestivalDayTests
         StageInformation stage = Game.Get<FestivalManager>().stageInfo_Pendulum;
         Assert.Equal("Band", stage.eventTimeStrings[2]);
         Assert.Equal(4, stage.eventBandNumber[2]);
+        var costs = TimelineCoordinator.totalBandCosts;
+        Game.Do("Talent4:TalentSelect.SetCurTalent", "TimelineCoordinator.ChooseSelectedTalent", "TimelineCoordinator.CancelTimelineTile");
+        Assert.Equal(costs, TimelineCoordinator.totalBandCosts);
         Game.Book(3, 3, 4);
         Assert.Equal(15000, TimelineCoordinator.totalBandCosts);
         Assert.Equal(0.9f, TimelineCoordinator.Global_BandMultiplier, 5);

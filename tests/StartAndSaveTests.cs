@@ -36,7 +36,7 @@ public class StartAndSaveTests
         Game.Load();
         Assert.True(File.Exists(Game.TileSave));
         SaveManager.comingFromReset = true;
-        Game.Do("DayNightCycle.LoadMain", "wait 0.1");
+        Game.Do("DayNightCycle.PauseUnPause", "DayNightCycle.LoadMain", "wait 0.1");
         Assert.False(File.Exists(Game.TileSave));
         Assert.False(SaveManager.comingFromReset);
         Assert.True(File.Exists(Game.PlayerSave));
@@ -134,7 +134,9 @@ public class StartAndSaveTests
         FestivalManager.isInGameTutorial = false;
         PlayerPrefs.SetInt("EmployeeJanitor", 2);
         Game.Do("UpgradesManager.BuyAStage 2", "FestivalManager.DoneSettingStage", "TimelineCoordinator.SelectATalent 0", "HireTalent.HireTalentFunction");
-        Game.Do("EmployeeManager.IncreaseEmployee janitor", "FestivalManager.ResetGame", "wait 0.1");
+        Game.Do("EmployeeManager.IncreaseEmployee janitor", "FestivalManager.ResetGame");
+        Assert.Equal(2, PlayerLoop.loadedLevel);
+        Game.Do("UIManager.SettingsMenu", "FestivalManager.ResetGame", "wait 0.1");
         Assert.Equal(1, PlayerLoop.loadedLevel);
         Assert.False(PlayerPrefs.HasKey("EmployeeJanitor"));
         Assert.False(File.Exists(Game.TileSave));
@@ -172,6 +174,8 @@ public class StartAndSaveTests
         Game.SkipTutorial();
         Game.ReadyStage(0, 0);
         Game.Do("DayNightCycle.LoadMain");
+        Assert.Equal(2, PlayerLoop.loadedLevel);
+        Game.Do("DayNightCycle.PauseUnPause", "DayNightCycle.LoadMain");
         Assert.Equal(1, PlayerLoop.loadedLevel);
         Game.Do("MainMenu.LoadGame", "wait 4", "FestivalManager.StartFestival");
         Assert.True(Game.Shown("FestivalManager.noStagePopup"));

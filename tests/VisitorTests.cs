@@ -82,10 +82,10 @@ public class VisitorTests
 
         Game.SkipTutorial();
         Game.ReadyStage(0, 1);
-        Game.Do("FestivalManager.StartFestival", "wait 30");
+        Game.Do(Open, "FestivalManager.SetVendor 18", "drag 105 25 105 5", Place, "FestivalManager.StartFestival", "wait 30");
         Assert.DoesNotContain(Object.FindObjectsOfType<SimpleTraffic>(), c => c.isParked);
         Assert.Empty(Visitors);
-        Game.Do("ParkingManager.UpgradeLot", "wait 30");
+        Game.Do("tap 105 5", "ParkingManager.UpgradeLot", "wait 30");
         Assert.False(ParkingLot.lotFull);
         Assert.Contains(Object.FindObjectsOfType<SimpleTraffic>(), c => c.isParked);
         Game.NoErrors();
