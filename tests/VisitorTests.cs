@@ -222,13 +222,18 @@ public class VisitorTests
         Game.Do("wait 0.1");
         Assert.True(walker.mEmotionScript.problemAlert.activeSelf);
 
-        // The rider gets off when the next visitor takes the seat, and nobody stands at the line start.
+        // The rider gets off when the next visitor takes the seat. Everyone on the way to the line
+        // walks to its start and none stands there.
         Game.WaitFor(() => rider.agent.enabled, 200);
         Assert.Null(rider.transform.parent);
         Game.Do("wait 60");
         Vector3 lineStart = wheel.GetComponent<LineWalker>().NPCDestination_Start.position;
-        Assert.DoesNotContain(Visitors, v => Vector3.Distance(v.transform.position, lineStart) < 5 &&
-            v.GetComponent<NPCWaypoint>().curSpecialAction == NPCWaypoint.specialAction.GoingToLineStart);
+        Assert.All(Visitors.Select(v => v.GetComponent<NPCWaypoint>()).Where(w => w.curAction == NPCWaypoint.actionType.special &&
+            w.curSpecialAction == NPCWaypoint.specialAction.GoingToLineStart), w =>
+        {
+            Assert.Equal(lineStart, w.GetComponent<NPCMotor>().agent.destination);
+            Assert.True(Vector3.Distance(w.transform.position, lineStart) >= 5);
+        });
         Game.NoErrors();
     }
 
@@ -251,13 +256,15 @@ public class VisitorTests
         Assert.True(passenger.agent.enabled);
 
         // With the car back and its riders off, the next visitor at the front boards; one waiting
-        // for the next run walks off to a need.
+        // for the next run keeps waiting with a need and boards when the car is back.
         Game.WaitFor(() => coaster.coasterSpots.Any(s => s.curNPCon != null), 120);
         Game.WaitFor(() => coaster.curNPCwaiting != null, 200);
         NPCMotor next = coaster.curNPCwaiting;
         next.mEmotionScript.bladderLevel = 1;
-        Game.WaitFor(() => next.GetComponent<NPCWaypoint>().curAction == NPCWaypoint.actionType.toilet);
-        Assert.False(next.agent.isStopped);
+        Game.WaitFor(() => !coaster.coasterFollowScript.IsRunning);
+        Assert.Equal(NPCWaypoint.actionType.special, next.GetComponent<NPCWaypoint>().curAction);
+        Game.Do("RollerCoaster.SetNextPassengers");
+        Assert.Contains(coaster.coasterSpots, s => s.curNPCon == next);
         Game.NoErrors();
     }
 

@@ -226,6 +226,7 @@ namespace PopulationEngine {
                         int re = gs[i].ReturnEmptySpots();
                         if(re != -1) {
                             cateringToNeeds = true;
+                            mEmotionScript.checkingStatistics = false;
                             curLineWalker = gs[i];
                             npcWaypointScript.GoThroughSpecialPoints(gs[i]);
                             currentPlace = "Special Area";
@@ -267,7 +268,7 @@ namespace PopulationEngine {
             // seconds; the 5 above is overwritten.
             timeToWait = Random.Range(2, 3);
             yield return new WaitForSeconds(timeToWait);
-            if (doingRandom) {
+            if (doingRandom && !cateringToNeeds) {
                 SetRandomPlace();
             }
         }
