@@ -94,6 +94,7 @@ public class CharacterEmotion : MonoBehaviour {
     public Material[] whoopPossibilities;
 
     private bool canThisGuyDoEmotion = true;
+    private int emotionsShowing; // this visitor's share of EmotionManager.currentEmotionAmt
 
     private bool RandomBool()
     {
@@ -106,8 +107,8 @@ public class CharacterEmotion : MonoBehaviour {
     void Awake()
     {
         
-        // Range's int max is exclusive, so the last style is never picked.
-        npcStyle = Random.Range(0, npcStyles.Length - 1);
+        // Range's int max is exclusive, so every style can be picked.
+        npcStyle = Random.Range(0, npcStyles.Length);
         npcStyles[npcStyle].SetActive(true);
     }
 
@@ -158,9 +159,9 @@ public class CharacterEmotion : MonoBehaviour {
         //Upgrades make visitors happier
         if (EmotionManager.currentHappinessItems > 0)
         {
-            // With any happiness items this -0.02 is larger than the 0.001 to 0.0025 base, so the
-            // result can go negative and happiness then rises over time.
-            happinessSpeedFloat -= .02f;
+            // Halving the base keeps the rate positive, so happiness still falls away from events,
+            // only more slowly.
+            happinessSpeedFloat *= .5f;
         }
 
         // how long the timeline is currently make people less happier by the end.. 
@@ -320,12 +321,13 @@ public class CharacterEmotion : MonoBehaviour {
 
     /// <summary>
     /// Stops the emotion coroutine before its end, so the shared currentEmotionAmt it would lower
-    /// is not lowered.
+    /// is lowered here.
     /// </summary>
     public void LeaveFestival()
     {
         StopAllCoroutines();
         CancelInvoke();
+        OnDisable();
 
         Transform exit = GameObject.FindWithTag("LeaveArea").transform;
         npcScript.LeaveFest(exit);
@@ -524,6 +526,7 @@ public class CharacterEmotion : MonoBehaviour {
         emotions = emotion;
 
         EmotionManager.currentEmotionAmt++;
+        emotionsShowing++;
 
         for (int i = 0; i < emotionVisuals.Length; i++)
         {
@@ -550,8 +553,8 @@ public class CharacterEmotion : MonoBehaviour {
         {
             ReportsManager.UpdateWhoops();
             // The same index picks both material and clip, so whoopClips must be at least as long
-            // as whoopPossibilities; the last entry is never chosen.
-            int randomSelectedWhooper = Random.Range(0, whoopPossibilities.Length - 1);
+            // as whoopPossibilities.
+            int randomSelectedWhooper = Random.Range(0, whoopPossibilities.Length);
 
             whooprenderer.material = whoopPossibilities[randomSelectedWhooper];
             emotionVisuals[4].SetActive(true);
@@ -570,6 +573,7 @@ public class CharacterEmotion : MonoBehaviour {
         yield return new WaitForSeconds(5);
 
         EmotionManager.currentEmotionAmt--;
+        emotionsShowing--;
 
         for (int i = 0; i < emotionVisuals.Length; i++)
         {
@@ -588,6 +592,14 @@ public class CharacterEmotion : MonoBehaviour {
         canThisGuyDoEmotion = true;
     }
 
+
+    // Deactivating or destroying the visitor stops its emotion coroutines, so the bubbles they
+    // would have ended are taken off the shared count here.
+    void OnDisable()
+    {
+        EmotionManager.currentEmotionAmt -= emotionsShowing;
+        emotionsShowing = 0;
+    }
 
     public void ShowProblem(string issue, Button helpBtn)
     {

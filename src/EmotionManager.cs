@@ -80,9 +80,11 @@ public class EmotionManager : MonoBehaviour {
                 val += emoMan.crowdEmotions[i].happinessLevel;
             }
  
-            // An empty list divides zero by zero, giving NaN, which then reaches the save value
-            // and slider.
-            curSatisfactionAmt = val / (float)emoMan.crowdEmotions.Count;
+            // An empty list keeps the last value instead of dividing zero by zero.
+            if (emoMan.crowdEmotions.Count > 0)
+            {
+                curSatisfactionAmt = val / (float)emoMan.crowdEmotions.Count;
+            }
     }
 
     public static bool canDoEmotion = true;

@@ -47,12 +47,14 @@ public class NPCWander : MonoBehaviour
         // Stops any pending wait so the old coroutine cannot overwrite this destination with a
         // random one.
         StopAllCoroutines();
+        didReset = false;
         agent.SetDestination(goToPos.position);
         mSetPos = goToPos.position;
     }
     public void DoPoliceWork(Vector3 goToPos, NavMeshAgent npcAgent)
     {
         StopAllCoroutines();
+        didReset = false;
         doingPolicework = true;
         curNPCagentToHelp = npcAgent;
         // Height is flattened to zero to match the ground level used for random destinations, so
@@ -87,11 +89,12 @@ public class NPCWander : MonoBehaviour
         float distance = Vector3.Distance(transform.position, mSetPos);
 
         // Arrival means within 2 units with no path still being computed, and either no path or
-        // nearly stopped.
-        if (!agent.pathPending && distance <= 2f)
+        // nearly stopped. didReset makes it count once per destination, so one wait starts.
+        if (!agent.pathPending && distance <= 2f && !didReset)
         {
             if (!agent.hasPath || agent.velocity.sqrMagnitude <= 2f)
             {
+                didReset = true;
                 if (!isPolice)
                 {
                     if (!doingMaintainence)

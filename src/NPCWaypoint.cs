@@ -101,10 +101,10 @@ public class NPCWaypoint : MonoBehaviour
 
         if (curAction == actionType.stage)
         {
-            // Picks a point up to 15 units from the stage centre in any direction, including
-            // height, so the crowd spreads out instead of stacking on one point. The agent then
-            // goes to the nearest reachable spot.
+            // Picks a point up to 15 units from the stage centre, so the crowd spreads out instead
+            // of stacking on one point, and flattens it to the ground so arrival can be reached.
             destinationPosition = Random.insideUnitSphere * 15 + point.position;
+            destinationPosition.y = 0;
             
             agent.SetDestination(destinationPosition);
 

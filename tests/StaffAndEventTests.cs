@@ -24,6 +24,17 @@ public class StaffAndEventTests
         Vector3 start = Tagged("NPC_Police")[0].transform.position;
         Game.Do("wait 3");
         Assert.NotEqual(start, Tagged("NPC_Police")[0].transform.position);
+        // An officer waits once at each spot, so its destination changes now and then, not on
+        // every frame of a wait.
+        UnityEngine.AI.NavMeshAgent officer = Tagged("NPC_Police")[0].GetComponent<UnityEngine.AI.NavMeshAgent>();
+        Vector3 last = officer.destination;
+        int changes = 0;
+        for (int frame = 0; frame < 3000; frame++)
+        {
+            PlayerLoop.Frame();
+            if (officer.destination != last) { changes++; last = officer.destination; }
+        }
+        Assert.True(changes > 0 && changes <= 6, changes.ToString());
         Assert.Contains("\"emp_Janitor\":2", System.IO.File.ReadAllText(Game.PlayerSave));
 
         Game.Do("EmployeeManager.DecreaseEmployee security", "EmployeeManager.DecreaseEmployee security");

@@ -98,6 +98,17 @@ public class VisitorTests
         int cash = PlayerManager.mCurrentCash;
         NPCMotor[] inside = Inside(10);
         Game.Do("wait 20");
+        // A wandering visitor waits once at each spot, so its destination changes now and then,
+        // not on every frame of a wait.
+        Vector3[] last = inside.Select(v => v.agent.destination).ToArray();
+        int[] changes = new int[inside.Length];
+        for (int frame = 0; frame < 500; frame++)
+        {
+            PlayerLoop.Frame();
+            for (int i = 0; i < inside.Length; i++)
+                if (inside[i].agent.destination != last[i]) { changes[i]++; last[i] = inside[i].agent.destination; }
+        }
+        Assert.True(changes.Max() <= 4, string.Join(",", changes));
         int n = Visitors.Length;
         Assert.Equal(n, FestivalManager.totalAttendeePopulation);
         Assert.Equal(cash + 150 * n, PlayerManager.mCurrentCash);
@@ -210,6 +221,9 @@ public class VisitorTests
         FerrisWheel wheel = Object.FindObjectOfType<FerrisWheel>();
         Game.WaitFor(() => wheel.curNPCwaiting != null, 120);
         NPCMotor rider = wheel.curNPCwaiting;
+        // The day's own random events, which stop whom they pick (also a visitor in the line), are
+        // left out; one is called below.
+        RandomEvents.EndRandomEvents();
         Game.WaitFor(() => wheel.ferrisSpots.Any(s => s.curNPCon == rider), 40);
         Assert.Same(rider.transform.parent, wheel.ferrisSpots.First(s => s.curNPCon == rider).thisTransform);
         Assert.True(wheel.moveFerris);
@@ -272,9 +286,13 @@ public class VisitorTests
     public void MoodsShowAsBubblesWhoopsAndTheCrowdsSatisfaction()
     {
         Game.Load();
+        Slider satisfaction = Game.Find("EmotionManager.satisfactionSlider").GetComponent<Slider>();
+        Assert.Equal(1, satisfaction.value);
         Game.Get<FestivalManager>().mTicketRegularPrice = 250;
         Game.SkipTutorial();
         Game.ReadyStage(0, 1);
+        // A happiness item slows the fall of happiness; visitors at a show still grow happier.
+        Game.Do(Open, "FestivalManager.SetVendor 4", Place);
         Game.Do("FestivalManager.StartFestival", "wait 20");
         Assert.Contains(Visitors, v => v.mEmotionScript.emotionVisuals[3].activeSelf);
         Assert.InRange(Visitors.Count(v => v.mEmotionScript.BubbleObject.gameObject.activeSelf), 1, 3);
@@ -282,6 +300,11 @@ public class VisitorTests
         Game.RunUntil(13, 20);
         Assert.True(ReportsManager.reportMan.whoopAmounts > 0);
         Assert.Equal("Whoops: " + ReportsManager.reportMan.whoopAmounts, Game.Text("ReportsManager.whoopAmtText"));
+        NPCMotor[] atShow = Visitors.Where(v => v.atEvent).ToArray();
+        Assert.NotEmpty(atShow);
+        foreach (NPCMotor v in atShow) v.mEmotionScript.happinessLevel = 0.5f;
+        Game.Do("wait 2");
+        Assert.All(atShow, v => Assert.True(v.mEmotionScript.happinessLevel > 0.5f));
         Game.RunUntil(14, 10);
         int most = 0;
         bool angry = false;
@@ -294,8 +317,21 @@ public class VisitorTests
         }
         Assert.True(angry);
         Assert.InRange(most, 1, 4);
+
+        // A visitor who leaves while its bubble shows gives its place in the shared count back, so
+        // once the others calm down the count is that of the bubbles still shown.
+        Func<NPCMotor, bool> showing = v => !v.leftFestival && v.mEmotionScript.BubbleObject.gameObject.activeSelf;
+        Func<NPCMotor, bool> free = v => showing(v) && !v.walkingToFestival && !v.GetComponent<NPCWaypoint>().npcIsInLine;
+        Game.WaitFor(() => Visitors.Any(free));
+        CharacterEmotion leaver = Visitors.First(free).mEmotionScript;
+        leaver.happinessLevel = 0;
+        PlayerLoop.Frame();
+        Assert.True(leaver.leftFestival);
+        foreach (NPCMotor v in Visitors.Where(v => !v.leftFestival)) v.mEmotionScript.happinessLevel = 0.6f;
+        Game.Do("wait 6");
+        Assert.Equal(Visitors.Count(showing), EmotionManager.currentEmotionAmt);
         float average = Game.Get<EmotionManager>().crowdEmotions.Average(e => e.happinessLevel);
-        Assert.Equal(average, Game.Find("EmotionManager.satisfactionSlider").GetComponent<Slider>().value, 2);
+        Assert.Equal(average, satisfaction.value, 2);
         Game.NoErrors();
     }
 

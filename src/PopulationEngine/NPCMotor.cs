@@ -130,6 +130,7 @@ namespace PopulationEngine {
             walkingToCamp = false;
             leftFestival = false;
             leftForDay = false;
+            campingEnd = false;
             entrancePoints = mManager.entPointsCamp;
             entranceNumber = 0;
             currentPlace = entrancePoints[0].name;
@@ -216,6 +217,8 @@ namespace PopulationEngine {
         /// random destination.
         /// </summary>
         public void SetRandomPlace() {
+            // Arms the arrival wait again, also when a full ride leaves the NPC where it is.
+            didReset = true;
             //Sometimes they decide to go to a special place like the ferris wheel
             LineWalker[] gs = FindObjectsOfType<LineWalker>();
             if (gs.Length > 0) {
@@ -278,6 +281,7 @@ namespace PopulationEngine {
             mSetPos = Random.insideUnitSphere * (15) + mStageWaypoint.position;
             mSetPos.y = 0;
             agent.SetDestination(mSetPos);
+            currentDestination = mSetPos;
             currentPlace = "Stage";
         }
 
@@ -294,9 +298,12 @@ namespace PopulationEngine {
             //if they are at their destionation
             if (!cateringToNeeds && !atEvent && !leftFestival) {
                 if (agentDist <= 8) {                    
-                    //if random, wait a bit and go to the next random spot
+                    //if random, wait a bit and go to the next random spot, once per arrival
                     if (doingRandom) {
-                        StartCoroutine(WaitForNextPlace());
+                        if (didReset) {
+                            didReset = false;
+                            StartCoroutine(WaitForNextPlace());
+                        }
                     }
                     //if they are just entering
                     else if (entering) {
