@@ -91,6 +91,8 @@ public class CameraMovement : MonoBehaviour
 
     void LeftMouseDrag()
     {
+        // A perspective camera needs the ground's depth, the camera's height, to place both points.
+        current_position.z = hit_position.z = camera_position.y;
         // Uses Camera.main, not mCamera, so the drag is correct only when this is the main camera.
         Vector3 pos_move = Camera.main.ScreenToWorldPoint(current_position) - Camera.main.ScreenToWorldPoint(hit_position);
 

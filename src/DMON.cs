@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 /**
 * For parsing .dmon files as text in C#.
@@ -119,7 +120,7 @@ internal class DMON
         { //Parse a number
             if (val.Contains('.'))
             {
-                ret = float.Parse(val);
+                ret = float.Parse(val, CultureInfo.InvariantCulture);
             }
             else if (val[0] == '-')
             {
@@ -140,10 +141,11 @@ internal class DMON
         if (val[0] == '[')
         { //Parse an array
             List<object> list = new List<object>();
-            // Splits on every comma and trims leading spaces, so "[1, 2]" gives object[] {1, 2}.
-            // Nested arrays are not kept whole.
-            val = val.Substring(1, val.Length - 2);
-			string[] split = val.Split(',');
+            // Splits on every comma and trims leading spaces, so "[1, 2]" gives object[] {1, 2}
+            // and "[]" an empty array. Nested arrays are not kept whole. val itself is kept, so
+            // the checks below still see the bracket.
+            string content = val.Substring(1, val.Length - 2);
+			string[] split = content.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			for(int i = 0; i < split.Length; i ++){
 				split[i] = split[i].TrimStart(null);
 			}

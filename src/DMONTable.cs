@@ -32,15 +32,15 @@ public class DMONTable<T> where T : class
         //Assuming the class is public
 
         Type T = C.GetType();
-        // Copies children whose key equals a public property or field name, converted with
-        // Convert.ChangeType. A value that cannot convert makes it throw.
+        // Copies children whose key equals a public settable property or field name, converted
+        // with Convert.ChangeType. A value that cannot convert makes it throw.
         PropertyInfo[] props = T.GetProperties();//returns the properties of the new class
         FieldInfo[] fields = T.GetFields();
 
 
         foreach (PropertyInfo prop in props)
         {
-            if (properties.ContainsKey(prop.Name))
+            if (properties.ContainsKey(prop.Name) && prop.CanWrite)
             {
                 prop.SetValue(C, Convert.ChangeType(properties[prop.Name].value,prop.PropertyType), null);
             }

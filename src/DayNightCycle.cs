@@ -66,9 +66,8 @@ public class DayNightCycle : MonoBehaviour {
         WorldClock.SetUp(realTime, secondsInADay, gameStart);
         center = transform.position;
         sun.transform.LookAt(center);
-        // The sun takes the negated orbit point, which mirrors it through the world origin rather
-        // than through center.
-        sun.transform.position = -UpdatePosition();
+        // The sun takes the orbit point mirrored through center (plus offset).
+        sun.transform.position = 2 * (center + offset) - UpdatePosition();
 
     }
     public static void SetStages()
@@ -137,7 +136,7 @@ public class DayNightCycle : MonoBehaviour {
 
 
         sun.transform.LookAt(center);
-        sun.transform.position = -UpdatePosition();
+        sun.transform.position = 2 * (center + offset) - UpdatePosition();
 
         currentHourActual = WorldClock.CurrentTime.hour;
         //update time ui
@@ -437,7 +436,7 @@ public class DayNightCycle : MonoBehaviour {
         float degrees = (360 / 86400f) * WorldClock.CurrentTimeInSeconds;
         float upZ = center.z + radius * Mathf.Sin(degrees * Mathf.Deg2Rad);
         // At 0 degrees the point is straight above center, at 90 it is radius along +Z, and at 180
-        // it is straight below. The caller then negates it.
+        // it is straight below. The caller then mirrors it through center.
         float upY = center.y + radius * Mathf.Cos(degrees * Mathf.Deg2Rad);
         position = new Vector3(center.x, upY, upZ) + offset;
         return position;

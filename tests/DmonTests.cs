@@ -30,6 +30,33 @@ public class DmonTests
         Assert.True(player.alive);
     }
 
+    public class Stats
+    {
+        public float speed;
+        public object[] items;
+        public string Title { get { return "Stats"; } }
+    }
+
+    [Fact]
+    public void ADecimalReadsTheSameInAnyCultureAnEmptyArrayIsEmptyAndAGetOnlyPropertyIsLeft()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            DMONTable<object> root = new DMON().Parse("speed = 1.5\nitems = []\nTitle = \"Boss\"\n");
+            var stats = new Stats();
+            root.ToClass(stats);
+            Assert.Equal(1.5f, stats.speed);
+            Assert.Empty(stats.items);
+            Assert.Equal("Stats", stats.Title);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     [Fact]
     public void AnIncludeIsReadFromTheFirstPathHoldingIt()
     {

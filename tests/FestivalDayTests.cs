@@ -161,6 +161,7 @@ public class FestivalDayTests
         Game.RunUntil(9, 30);
         Assert.Equal("9:30 am", Game.Text("DayNightCycle.mTimeText"));
         Vector3 sun = Game.Get<DayNightCycle>().sun.transform.position;
+        Assert.Equal(Game.Get<DayNightCycle>().transform.position.x, sun.x, 2);
         Game.RunUntil(13, 5);
         Assert.Equal("1:05 pm", Game.Text("DayNightCycle.mtimeText_Started"));
         Assert.NotEqual(sun, Game.Get<DayNightCycle>().sun.transform.position);
