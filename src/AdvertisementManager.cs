@@ -87,10 +87,18 @@ public class AdvertisementManager : MonoBehaviour
         ShowAdCallbacks options = new ShowAdCallbacks();
         options.finishCallback = HandleShowResult; 
 
-        // The "as" cast yields null when the placement is not a ShowAdPlacementContent.
+        // The "as" cast yields null when the placement is not ready or not a
+        // ShowAdPlacementContent; that counts as a failed ad, so the popup cycle restarts.
         ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
 
-        ad.Show(options); 
+        if (ad != null)
+        {
+            ad.Show(options);
+        }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
     }
 
     void HandleShowResult(ShowResult result)

@@ -27,10 +27,12 @@ public class DumpsterFill : MonoBehaviour {
         if (!needsEmpty) {
             
             // Fill per second is 0.001 below 100 visitors, 0.005 below 500 and 0.01 from 500. At
-            // 500 or more an empty bin fills in 100 s. No crowd resets it to 0.
+            // 500 or more an empty bin fills in 100 s. No crowd resets it to 0 and hides the trash.
             if (FestivalManager.totalCrowd == 0)
             {
                 curAmt = 0;
+                trash0.SetActive(false);
+                trash1.SetActive(false);
             }else if (FestivalManager.totalCrowd > 0 && FestivalManager.totalCrowd < 100) {
 				
                 curAmt += Time.deltaTime * 0.001f;

@@ -115,9 +115,9 @@ public class EmployeeManager : MonoBehaviour
 				mPoliceGen.ManualGeneration();
 			}
 		}
-		// Calls LoadEmployees after every save. That rebuilds the costs and respawns workers from
-		// the current counts.
-		LoadEmployees();
+		// Rebuilds the counts and costs after every save; the workers already spawned stay as they
+		// are.
+		UpdateEmployeePricing();
 	}
 	
 	public void CloseEmpScreen()

@@ -754,7 +754,7 @@ public class FestivalManager : MonoBehaviour
         windowOpen = false;
         festStartButton.interactable = false;
         tileManager.editMoveBtn.interactable = false;
-        RotateBtn.interactable = true;
+        RotateBtn.interactable = !settingParkingLot;
         sellBtn.interactable = false;
         CloseBottomMenu();
         //Moving camera
@@ -861,9 +861,9 @@ public class FestivalManager : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        // This is sampled once per frame. Taps over UI are ignored, so a popup button press does
-        // not also select the object behind it.
-        UIcontrolsInUse = EventSystem.current.IsPointerOverGameObject();
+        // This is sampled once per frame. Taps over UI, by the mouse or the first touch, are
+        // ignored, so a popup button press does not also select the object behind it.
+        UIcontrolsInUse = EventSystem.current.IsPointerOverGameObject() || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId));
         // Selection is blocked while something is already selected, a window is open, or an object
         // is held for moving or editing (mObjToRotate is set). Each close method clears these so
         // taps work again.
@@ -892,7 +892,7 @@ public class FestivalManager : MonoBehaviour
                         // Move/edit controls are offered only while building: the festival has not
                         // started, no tutorial is running, and the day is not in its waiting
                         // period. Outside those times the popup opens as read-only.
-                        if(StartedFestival==false && isInGameTutorial == false && waitedFestivalDay == false)
+                        if(StartedFestival==false && isInGameTutorial == false && waitedFestivalDay == false && startedWaitPeriodForFestival == false)
                         {
                             tileManager.editMoveBtn.interactable = true;
                             sellBtn.interactable = false;
@@ -970,7 +970,7 @@ public class FestivalManager : MonoBehaviour
                         tilePropInfoScript.SetProperties(windowProps);
                         vendPopup.SetActive(true);
 
-                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false)
+                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false && startedWaitPeriodForFestival == false)
                         {
                             tileManager.editMoveBtn.interactable = true;
                             sellBtn.interactable = true;
@@ -1023,7 +1023,7 @@ public class FestivalManager : MonoBehaviour
                         tilePortoInfoScript.SetPortoInfoShow(mPortoScript);
                         tilePortoObject.SetActive(true);
 
-                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false)
+                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false && startedWaitPeriodForFestival == false)
                         {
                             tileManager.editMoveBtn.interactable = true;
                             sellBtn.interactable = true;
@@ -1045,7 +1045,7 @@ public class FestivalManager : MonoBehaviour
                         tileATMInfoScript.SetATMInfoShow(mATMScript);
                         tileATMObject.SetActive(true);
 
-                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false)
+                        if (StartedFestival == false && isInGameTutorial == false && waitedFestivalDay == false && startedWaitPeriodForFestival == false)
                         {
                             tileManager.editMoveBtn.interactable = true;
                             sellBtn.interactable = true;
@@ -1241,6 +1241,7 @@ public class FestivalManager : MonoBehaviour
 
         StartedFestival = false;
         waitedFestivalDay = false;
+        startedWaitPeriodForFestival = false;
 
         RandomEvents.RemoveAllNPCs();
         RandomEvents.EndRandomEvents();

@@ -29,8 +29,8 @@ public class HintManager : MonoBehaviour
     public static void ShowHint(string hint)
     {
         hintMan.hintText.text = hint;
-        // A second hint within 4 seconds starts another coroutine, and the earlier one still hides
-        // the panel when its timer ends.
+        // A second hint within 4 seconds stops the earlier timer, so it gets its own 4 seconds.
+        hintMan.StopCoroutine("DoHint");
         hintMan.StartCoroutine("DoHint");
     }
 

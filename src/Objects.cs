@@ -57,6 +57,7 @@ public class Objects : MonoBehaviour
 					break;
 
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					mSelectedObj = null;
 					break;
 			}

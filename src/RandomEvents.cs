@@ -60,6 +60,8 @@ public class RandomEvents : MonoBehaviour
     public static void ShowStageAlert(StageInformation stageInfo)
     {
         randScript.alertSrc.PlayOneShot(randScript.alertClip);  //play sound
+        // A new alert stops an earlier alert's pending close.
+        randScript.StopAllCoroutines();
 
         randScript.alertText.text = stageInfo.stageName + " is broken down. Send maintanence!";
         randScript.hintMan.UpdateHint(stageInfo.stageName + " is broken down. Send maintanence!");
@@ -100,8 +102,8 @@ public class RandomEvents : MonoBehaviour
         //decide what happens
 
         bool hasAvailNPC = false;
-        // NPCs still entering or riding (agent off) are skipped when checking for availability.
-        // PickRandomNPC skips only riders, so the chosen NPC can be one that is still entering.
+        // NPCs still entering or riding (agent off) are skipped when checking for availability,
+        // and PickRandomNPC skips them too.
         foreach (var npc in curNPCs)
         {
             if(!npc.entering && npc.agent.enabled)
@@ -113,6 +115,7 @@ public class RandomEvents : MonoBehaviour
             //set the text
             int curRandomTitle = Random.Range(0, randomEventTitles.Length);  //pick from the array
 
+            StopAllCoroutines();    //an earlier alert's pending close must not close this one
             NPCMotor chosenNPC = PickRandomNPC();   //grab random character
             // The chosen NPC is stopped before its problem is shown so it stays in place while the
             // alert is open.
@@ -153,8 +156,7 @@ public class RandomEvents : MonoBehaviour
     {
         yield return new WaitForSeconds(5.0f);
 
-        // RemoveAlert clears whatever alert is showing at that moment, including one that opened
-        // during the five-second wait.
+        // A newer alert stops this wait, so RemoveAlert only clears the alert that started it.
         RemoveAlert();
     }
 
@@ -173,8 +175,9 @@ public class RandomEvents : MonoBehaviour
 
     NPCMotor PickRandomNPC()
     {
-        // Riders (agent off) are not picked. This must only be called when someone is not riding.
-        List<NPCMotor> free = curNPCs.FindAll(npc => npc.agent.enabled);
+        // NPCs still entering and riders (agent off) are not picked. This must only be called when
+        // someone is available.
+        List<NPCMotor> free = curNPCs.FindAll(npc => !npc.entering && npc.agent.enabled);
         mot = Random.Range(0, free.Count);
         return free[mot];
     }

@@ -213,6 +213,8 @@ public class SaveManager : MonoBehaviour
 
             saveMan.foodMan.currentFoodsBought = saveDat.currentFoodsBought;
             saveMan.foodMan.currentAmtsSold = saveDat.currentFoodQtySold;
+            saveMan.foodMan.currentRevSold = saveDat.currentFoodRevSold;
+            saveMan.foodMan.currentAmtSpentOnFood = saveDat.currentFoodAmtsSpent;
             //USED FOR SAVING MORE VENDORS - Set the bool array.
             saveMan.foodMan.vendorsPurchased = saveDat.boughtVendors;
 
@@ -416,6 +418,18 @@ public class SaveManager : MonoBehaviour
             //Reset Vendors
             saveMan.foodMan.vendorsPurchased = saveDat.boughtVendors;
 
+            // The statics that SaveDataToDisk copies back take the defaults too, so a value left
+            // from earlier in the session is not saved over them.
+            FestivalManager.currentFestivalDay = saveDat.curDay;
+            cumulAttendees = saveDat.cumulativeAttendees;
+            MarketingManager.socialVal = saveDat.socialVal;
+            MarketingManager.teleVal = saveDat.teleVal;
+            MarketingManager.streetVal = saveDat.streetVal;
+            ParkingManager.curParkingLevel = saveDat.curParkLvl;
+            EmployeeManager.employeeBevGirlAmt = saveDat.emp_BeverageGirl;
+            EmployeeManager.employeeJanitorAmt = saveDat.emp_Janitor;
+            EmployeeManager.employeeSecurityAmt = saveDat.emp_Security;
+
             //Implement Timeline
             TimelineCoordinator.LoadStageStuff();
             //Load Expansions
@@ -454,6 +468,7 @@ public class SaveManager : MonoBehaviour
             AwardManager.gaveFirst1000Profit = false;
             AwardManager.showedNeedMoreBands = false;
             AwardManager.showedNeedTrashCans = false;
+            AwardManager.showedNeedCampground = false;
 
             //Load Marketing
             saveMan.marketMan.LoadMarketing();

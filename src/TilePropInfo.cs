@@ -56,6 +56,7 @@ public class TilePropInfo : MonoBehaviour
     public void SetAutoProperties(AutographTent tent)
     {
         autoProps = tent;
+        vendProps = null;
 
         titleNameUI.text = autoProps.title;
 

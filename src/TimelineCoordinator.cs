@@ -138,8 +138,8 @@ public class TimelineCoordinator : MonoBehaviour {
                 {
                     if (stage1TimeUsed[i])
                     {
-                        // A used slot keeps its current interactable state; booking already
-                        // disabled its button.
+                        // A used slot cannot be booked again.
+                        stage1Images[i].interactable = false;
                         stage1Images[i].GetComponent<Image>().color = timeSlotUsedCol;
                     }
                     else
@@ -240,6 +240,7 @@ public class TimelineCoordinator : MonoBehaviour {
                 {
                     if (stage2TimeUsed[i])
                     {
+                        stage2Images[i].interactable = false;
                         stage2Images[i].GetComponent<Image>().color = timeSlotUsedCol;
                     }
                     else
@@ -262,6 +263,7 @@ public class TimelineCoordinator : MonoBehaviour {
                 {
                     if (stage3TimeUsed[i])
                     {
+                        stage3Images[i].interactable = false;
                         stage3Images[i].GetComponent<Image>().color = timeSlotUsedCol;
                     }
                     else
@@ -284,6 +286,7 @@ public class TimelineCoordinator : MonoBehaviour {
                 {
                     if (stage4TimeUsed[i])
                     {
+                        stage4Images[i].interactable = false;
                         stage4Images[i].GetComponent<Image>().color = timeSlotUsedCol;
                     }
                     else
@@ -307,6 +310,7 @@ public class TimelineCoordinator : MonoBehaviour {
                 {
                     if (stage5TimeUsed[i])
                     {
+                        stage5Images[i].interactable = false;
                         stage5Images[i].GetComponent<Image>().color = timeSlotUsedCol;
                     }
                     else
@@ -540,11 +544,15 @@ public class TimelineCoordinator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Commits the pending talName and talNum into the selected slot.
+    /// Commits the pending talName and talNum into the selected slot, only while a talent is
+    /// highlighted; selecting a slot clears the highlight.
     /// </summary>
     public void ChooseSelectedTalent()
     {
         talScrollBox.SetActive(false);
-        UpdateSelectedTimeSlot(talName, talNum);
+        if (curHighlight)
+        {
+            UpdateSelectedTimeSlot(talName, talNum);
+        }
     }
 }

@@ -169,6 +169,11 @@ public class BuildingTests
         Game.Do("tap 305 205");
         Assert.True(Game.Shown("FestivalManager.vendPopup"));
         Assert.False(Game.Find("TilesManager.editMoveBtn").GetComponent<Button>().interactable);
+        // The tent tapped after the stand, in the same panel, shows its own takings.
+        Game.Do("FestivalManager.SetObjectDeselected", "tap 365 205");
+        Game.Get<AutographTent>().MoneyMade = 20;
+        Game.Do("wait 0.1");
+        Assert.Equal("Money Made: $20", Game.Text("TilePropInfo.moneyMadeUI"));
         Game.NoErrors();
     }
 

@@ -90,6 +90,9 @@ public class FestivalDayTests
         StageInformation stage = Game.Get<FestivalManager>().stageInfo_Pendulum;
         Assert.Equal("Band", stage.eventTimeStrings[2]);
         Assert.Equal(4, stage.eventBandNumber[2]);
+        // A slot confirmed with no act chosen since it was selected stays free.
+        Game.Do("TimelineCoordinator.SelectTilelineTile Stage3Slot7", "TimelineCoordinator.ChooseSelectedTalent");
+        Assert.Equal("", stage.eventTimeStrings[7]);
         var costs = TimelineCoordinator.totalBandCosts;
         Game.Do("Talent4:TalentSelect.SetCurTalent", "TimelineCoordinator.ChooseSelectedTalent", "TimelineCoordinator.CancelTimelineTile");
         Assert.Equal(costs, TimelineCoordinator.totalBandCosts);
@@ -126,6 +129,11 @@ public class FestivalDayTests
         Assert.Equal("Congratulations on your new festival!", Game.Text("AwardManager.awardTextDescription"));
         Assert.Equal("Wait for it...", Game.Text("FestivalManager.curFestDayText"));
         Assert.Equal("11:50 am", Game.Text("DayNightCycle.mTimeText"));
+        // While the day waits to begin, a tapped stage opens without moving or selling.
+        Game.Do("tap 235 235");
+        Assert.True(Game.Shown("FestivalManager.mStageInfo"));
+        Assert.False(Game.Find("TilesManager.editMoveBtn").GetComponent<Button>().interactable);
+        Game.Do("FestivalManager.SetStageUnSelected");
         Game.Do("wait 4.2", "FestivalManager.StartFestival");
         Assert.True(FestivalManager.StartedFestival);
         Assert.Equal("Day: 1", Game.Text("FestivalManager.curFestDayText"));

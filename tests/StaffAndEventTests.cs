@@ -57,12 +57,15 @@ public class StaffAndEventTests
     public void SetEmployeeKeepsItsValueAndAnOfficerBringsTwoPolice()
     {
         Game.Load();
+        Game.SkipTutorial();
+        Game.Do("EmployeeManager.IncreaseEmployee security");
         Game.Do("EmployeeManager.SetEmployee true PlayerName Ann", "EmployeeManager.SetEmployee false EmployeeOfficer x");
         Assert.Equal("Ann", PlayerPrefs.GetString("PlayerName"));
         Assert.Equal(1, PlayerPrefs.GetInt("EmployeeOfficer"));
-        Assert.Equal(2, Tagged("NPC_Police").Length);
+        // The officer hired before is not spawned again by the saves: one, and the key's two.
+        Assert.Equal(3, Tagged("NPC_Police").Length);
         Game.Do("EmployeeManager.OpenEmployeesMenu");
-        Assert.Equal("Day: $0", Game.Text("EmployeeManager.empValueCostDayText_Security"));
+        Assert.Equal("Day: $100", Game.Text("EmployeeManager.empValueCostDayText_Security"));
         Game.NoErrors();
     }
 

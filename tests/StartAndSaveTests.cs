@@ -56,6 +56,17 @@ public class StartAndSaveTests
         Assert.Equal("$ 95,000", Game.Text("PlayerManager.mMoneyText"));
         Assert.Equal("Build your festival!", Game.Text("FestivalManager.curFestDayText"));
         Assert.True(Game.Shown("GameTutorial.tutorialObjects[0]"));
+
+        // A new game later in the same session takes the defaults, not the session's values.
+        Game.SkipTutorial();
+        Game.Do("MarketingManager.IncreaseSocial", "EmployeeManager.IncreaseEmployee janitor");
+        File.Delete(Game.PlayerSave);
+        File.Delete(Game.TileSave);
+        Game.Do("DayNightCycle.PauseUnPause", "DayNightCycle.LoadMain", "wait 0.1", "MainMenu.LoadGame", "wait 3.1");
+        saved = Newtonsoft.Json.JsonConvert.DeserializeObject<SaveManager.GameData>(File.ReadAllText(Game.PlayerSave));
+        Assert.Equal(0, saved.socialVal);
+        Assert.Equal(0, saved.emp_Janitor);
+        Assert.Equal("$ 0", Game.Text("MarketingManager.socialTextAmt"));
         Game.NoErrors();
     }
 
@@ -72,6 +83,8 @@ public class StartAndSaveTests
             "TimelineCoordinator.SelectATalent 0", "HireTalent.HireTalentFunction");
         AwardManager.GiveAward("25Attendees");
         Game.Get<CampGround>().ShowATent(3);
+        FoodManager.foodMan.currentRevSold[0] = 12;
+        FoodManager.foodMan.currentAmtSpentOnFood[0] = 60;
         int cash = PlayerManager.mCurrentCash;
         int cars = Game.Get<TrafficManager>().currentTrafficVehicles.Count;
         Game.Do("background");
@@ -87,6 +100,8 @@ public class StartAndSaveTests
         Assert.False(Game.Get<PlayerManager>().lockStatus_Concession[6]);
         Assert.Single(GameObject.FindGameObjectsWithTag("NPC_Maintainence"));
         Assert.Equal(1000, MarketingManager.socialVal);
+        Assert.Equal(12, FoodManager.foodMan.currentRevSold[0]);
+        Assert.Equal(60, FoodManager.foodMan.currentAmtSpentOnFood[0]);
         Assert.True(Game.Get<TimelineCoordinator>().talentBought[0]);
         Assert.Equal(cars, Game.Get<TrafficManager>().currentTrafficVehicles.Count);
         Vector3 tent = Game.Get<CampGround>().tentsToAppear[3].transform.position;

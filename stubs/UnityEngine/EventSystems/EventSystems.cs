@@ -11,6 +11,8 @@ namespace UnityEngine.EventSystems
         void OnEnable() { current = this; }
 
         public bool IsPointerOverGameObject() { return pointerOverUI; }
+
+        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
     }
 
     public class BaseEventData
