@@ -83,7 +83,7 @@ public class EmotionManager : MonoBehaviour {
             // An empty list keeps the last value instead of dividing zero by zero.
             if (emoMan.crowdEmotions.Count > 0)
             {
-                curSatisfactionAmt = val / (float)emoMan.crowdEmotions.Count;
+                curSatisfactionAmt = val / emoMan.crowdEmotions.Count;
             }
     }
 

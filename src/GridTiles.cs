@@ -82,10 +82,9 @@ public class GridTiles : MonoBehaviour
         {
             constructionObjects[0].SetActive(false);
             expansionButtons[0].interactable = false;
-            GameObject[] array = exp1;
-            foreach (GameObject gameObject in array)
+            foreach (GameObject unlocked in exp1)
             {
-                gameObject.SetActive(true);
+                unlocked.SetActive(true);
             }
         }
         if (!boughtExpansions[1])
@@ -97,10 +96,9 @@ public class GridTiles : MonoBehaviour
         {
             constructionObjects[1].SetActive(false);
             expansionButtons[1].interactable = false;
-            GameObject[] array2 = exp2;
-            foreach (GameObject gameObject2 in array2)
+            foreach (GameObject unlocked in exp2)
             {
-                gameObject2.SetActive(true);
+                unlocked.SetActive(true);
             }
         }
         if (!boughtExpansions[2])
@@ -112,10 +110,9 @@ public class GridTiles : MonoBehaviour
         {
             constructionObjects[2].SetActive(false);
             expansionButtons[2].interactable = false;
-            GameObject[] array3 = exp3;
-            foreach (GameObject gameObject3 in array3)
+            foreach (GameObject unlocked in exp3)
             {
-                gameObject3.SetActive(true);
+                unlocked.SetActive(true);
             }
         }
         // Passes all three flags on every call, so destinations are refreshed even when nothing

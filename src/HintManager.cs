@@ -46,21 +46,18 @@ public class HintManager : MonoBehaviour
         // The counter only grows, so the list height is 35 units per alert ever added; at 3 alerts
         // it is 105.
         amtOfAlerts++;
-        GameObject gameObject = Object.Instantiate(hintPrefab, hintContentHolder.position, Quaternion.identity);
-        gameObject.transform.parent = hintContentHolder.transform;
+        GameObject hint = Instantiate(hintPrefab, hintContentHolder.position, Quaternion.identity);
+        hint.transform.parent = hintContentHolder.transform;
         // Newest alert goes to the top of the list.
-        gameObject.transform.SetAsFirstSibling();
-        HintPrefab component = gameObject.GetComponent<HintPrefab>();
-        component.stringText.text = "- " + hintAdd;
+        hint.transform.SetAsFirstSibling();
+        hint.GetComponent<HintPrefab>().stringText.text = "- " + hintAdd;
         if (amtOfAlerts > 0)
         {
-            Vector2 vector = new Vector2(vertGroupRect.sizeDelta.x, (float)amtOfAlerts * 35f);
-            vertGroupRect.sizeDelta = vector;
+            vertGroupRect.sizeDelta = new Vector2(vertGroupRect.sizeDelta.x, amtOfAlerts * 35f);
         }
         else
         {
-            Vector2 vector2 = new Vector2(vertGroupRect.sizeDelta.x, 35f);
-            vertGroupRect.sizeDelta = vector2;
+            vertGroupRect.sizeDelta = new Vector2(vertGroupRect.sizeDelta.x, 35f);
         }
     }
 }

@@ -23,7 +23,7 @@ public class HireTalent : MonoBehaviour
         talentHireNumber = val;
         talName = nameText;
         Title.text = "Are you sure you want to hire " + talName + "?";
-        obj.SetActive(value: true);
+        obj.SetActive(true);
     }
 
     public void HireTalentFunction()

@@ -30,7 +30,7 @@ public class ItemDragHandler : MonoBehaviour, IDragHandler, IEndDragHandler
 	{
 		if (!overRidePos)
 		{
-			base.transform.position = Input.mousePosition;
+			transform.position = Input.mousePosition;
 		}
 		canGroup.blocksRaycasts = false;
 		img.raycastTarget = false;
@@ -53,16 +53,16 @@ public class ItemDragHandler : MonoBehaviour, IDragHandler, IEndDragHandler
 			if (FestivalManager.isInGameTutorial)
 			{
 				// The tutorial object is looked up by name and must be called "Tutorial".
-				GameTutorial component = GameObject.Find("Tutorial").GetComponent<GameTutorial>();
-				component.SelectNextStage();
+				GameTutorial tut = GameObject.Find("Tutorial").GetComponent<GameTutorial>();
+				tut.SelectNextStage();
 			}
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		}
 		else
 		{
             // Returns the tile to the resting spot recorded in SetupTile and restores its
             // appearance.
-            base.transform.localPosition = localPos;
+            transform.localPosition = localPos;
 			canGroup.blocksRaycasts = true;
 			img.raycastTarget = true;
 			img.color = Color.white;
@@ -72,7 +72,7 @@ public class ItemDragHandler : MonoBehaviour, IDragHandler, IEndDragHandler
 
 	public void GoToSlot(Transform trans)
 	{
-		base.transform.position = trans.position;
+		transform.position = trans.position;
 	}
 
 	public void SetupTile(string mName, Transform obj, TimelineCoordinator timeScript, int num)
@@ -80,10 +80,10 @@ public class ItemDragHandler : MonoBehaviour, IDragHandler, IEndDragHandler
 		thisName = mName;
 		titleText.text = mName;
 		timeCoordScript = timeScript;
-		base.transform.SetParent(obj);
-		base.transform.localPosition = Vector3.zero;
+		transform.SetParent(obj);
+		transform.localPosition = Vector3.zero;
 		// Records the resting position used to snap back after a missed drop.
-		localPos = base.transform.localPosition;
+		localPos = transform.localPosition;
 		talentNumber = num;
 	}
 }

@@ -9,9 +9,9 @@ public class LeadLight : MonoBehaviour
 	private void Update()
 	{
 		// Does nothing until a target is set and following is on.
-		if (following && (bool)lookAtObject)
+		if (following && lookAtObject)
 		{
-			base.transform.LookAt(lookAtObject.position);
+			transform.LookAt(lookAtObject.position);
 		}
 	}
 }

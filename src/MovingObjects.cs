@@ -18,7 +18,7 @@ public class MovingObjects : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			// Only objects tagged "MovingObject" can be picked up, and only one at a time.
-			if (!(bool)objectToDrag && Physics.Raycast(ray, out var hitInfo, float.PositiveInfinity) && hitInfo.collider.tag == "MovingObject")
+			if (!objectToDrag && Physics.Raycast(ray, out var hitInfo, Mathf.Infinity) && hitInfo.collider.tag == "MovingObject")
 			{
 				objectToDrag = hitInfo.transform;
 				// Keeps the grab point under the cursor instead of snapping the object's centre to
@@ -32,7 +32,7 @@ public class MovingObjects : MonoBehaviour
 		{
 			objectToDrag = null;
 		}
-		if ((bool)objectToDrag)
+		if (objectToDrag)
 		{
 			Vector3 point = ray.GetPoint(dist) + offSet;
 			// Height stays fixed, so the object moves only across its original plane.

@@ -18,7 +18,7 @@ public class NPCIssue : MonoBehaviour
         RandomEvents.RemoveAlert();
         if (NPCManager.currentPoliceNPC.Count > 0)
         {
-            NPCManager.SendPoliceman(base.transform.position, agent);
+            NPCManager.SendPoliceman(transform.position, agent);
         }
     }
 }

@@ -33,16 +33,14 @@ public class NPCManager : MonoBehaviour
             npcMan.policeGen.ManualGeneration();
             // The list is rebuilt from tags so it matches what the generator produced.
             currentPoliceNPC.Clear();
-            GameObject[] array = GameObject.FindGameObjectsWithTag("NPC_Police");
-            GameObject[] array2 = array;
-            foreach (GameObject item in array2)
+            foreach (GameObject item in GameObject.FindGameObjectsWithTag("NPC_Police"))
             {
                 currentPoliceNPC.Add(item);
             }
         }
         else
         {
-            UnityEngine.Object.Destroy(currentPoliceNPC[0]);
+            Destroy(currentPoliceNPC[0]);
             currentPoliceNPC.RemoveAt(0);
         }
     }
@@ -58,16 +56,14 @@ public class NPCManager : MonoBehaviour
             npcMan.maintGen.totalToSpawn = amt;
             npcMan.maintGen.ManualGeneration();
             currentMaintNPC.Clear();
-            GameObject[] array = GameObject.FindGameObjectsWithTag("NPC_Maintainence");
-            GameObject[] array2 = array;
-            foreach (GameObject item in array2)
+            foreach (GameObject item in GameObject.FindGameObjectsWithTag("NPC_Maintainence"))
             {
                 currentMaintNPC.Add(item);
             }
         }
         else
         {
-            UnityEngine.Object.Destroy(currentMaintNPC[0]);
+            Destroy(currentMaintNPC[0]);
             currentMaintNPC.RemoveAt(0);
         }
     }
