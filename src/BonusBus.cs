@@ -97,8 +97,8 @@ public class BonusBus : MonoBehaviour {
 	IEnumerator StartNPCSpawn(){
 		yield return new WaitForSeconds (1.5f);
 		for (int a = 0; a < npcSpawnPts.Length; a++) {
-			GameObject projectile = (GameObject)Instantiate(npc, npcSpawnPts[a].position, npcSpawnPts[a].rotation);
-			projectile.GetComponent<NPCMotor>().isBus = true;
+			GameObject visitor = (GameObject)Instantiate(npc, npcSpawnPts[a].position, npcSpawnPts[a].rotation);
+			visitor.GetComponent<NPCMotor>().isBus = true;
 		}
 		yield return new WaitForSeconds (1.5f);
 		EndBus ();

@@ -45,8 +45,8 @@ public class CampGround : MonoBehaviour {
 
 		for (int a = 0; a < curTents.Count; a++) {
 			if (curTents [a].tentUsed == true) {
-					GameObject projectile = (GameObject)Instantiate (npcObject, tentsToAppear [a].transform.position, Quaternion.identity);
-					curTentNPCs [a].curNPC = projectile.GetComponent<NPCMotor> ();
+					GameObject visitor = (GameObject)Instantiate (npcObject, tentsToAppear [a].transform.position, Quaternion.identity);
+					curTentNPCs [a].curNPC = visitor.GetComponent<NPCMotor> ();
 
 					curTents [a].tentUsed = false;
 					tentsToAppear [a].SetActive (false);

@@ -1546,13 +1546,13 @@ public class FestivalManager : MonoBehaviour
         // multiplier of 1 and a location multiplier of 1, countCrowd = 0.1 + 0.821 × 1 × 1 × 1 ≈
         // 0.921, so total_crowd ≈ 92 and avgDaily = round(1.56 × 92) = 144, which gives rating 1.
         // Marketing spend is scaled so that 20000 counts as a factor of 1.
-        float mFloat = countEconomyVal / 20000;
+        float marketingFactor = countEconomyVal / 20000;
 
         // The 0.1 is a floor that holds when marketing, band or location is zero: the crowd is
         // then 10 and avgDaily is 16. If the ticket multiplier is above 1 (for example a regular
         // price of 1000 plus any RV or car price), (1 - multiplier) is negative and the crowd
         // falls below that floor.
-        float countCrowd = 0.1f + (1 - Global_FestivalTicketMultiplier) * TimelineCoordinator.Global_BandMultiplier * Global_FestivalLocationMultiplier * mFloat;
+        float countCrowd = 0.1f + (1 - Global_FestivalTicketMultiplier) * TimelineCoordinator.Global_BandMultiplier * Global_FestivalLocationMultiplier * marketingFactor;
 
         float total_crowd;
         total_crowd = countCrowd * 100;
@@ -1568,9 +1568,9 @@ public class FestivalManager : MonoBehaviour
         // For example, a crowd of 1603 gives avgDaily 2501, which is rating 5.
         int avgDaily = Mathf.RoundToInt(1.56f * attendees_Max);
 
-        int till = Mathf.RoundToInt((float)attendees_Max);
+        int till = Mathf.RoundToInt(attendees_Max);
 
-        int totalAttendeesAllDays = Mathf.RoundToInt((float)(till * avgDaily));
+        int totalAttendeesAllDays = Mathf.RoundToInt(till * avgDaily);
 
         // totalCrowd is the rounded crowd, not avgDaily.
         totalCrowd = till;

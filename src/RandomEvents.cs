@@ -10,7 +10,7 @@ public class RandomEvents : MonoBehaviour
     public static List<NPCMotor> curNPCs = new List<NPCMotor>();
     public string[] randomEventTitles;
     public static RandomEvents randScript = null;
-    int mot = 0;
+    int chosenIndex = 0;
 
     public GameObject needSecurityText;
     public Button SendHelpBtn;
@@ -35,7 +35,7 @@ public class RandomEvents : MonoBehaviour
         // Random.Range with int arguments excludes the upper bound, so the first event fires 25 to
         // 34 whole seconds after this call. randScript must already be set by Start before this
         // runs.
-        randScript.Invoke("DoRandomEvents", (float)Random.Range(25, 35));   //choose random amount from 25 to 34 seconds
+        randScript.Invoke("DoRandomEvents", Random.Range(25, 35));   //choose random amount from 25 to 34 seconds
     }
 
     public static void RemoveAllNPCs()
@@ -178,7 +178,7 @@ public class RandomEvents : MonoBehaviour
         // NPCs still entering and riders (agent off) are not picked. This must only be called when
         // someone is available.
         List<NPCMotor> free = curNPCs.FindAll(npc => !npc.entering && npc.agent.enabled);
-        mot = Random.Range(0, free.Count);
-        return free[mot];
+        chosenIndex = Random.Range(0, free.Count);
+        return free[chosenIndex];
     }
 }

@@ -73,7 +73,7 @@ public class StageInformation : MonoBehaviour
     bool startedBand = false;
 
     //this method sets up the band to play
-    public void SetBandToPlay(int bandNumber)
+    public void SetBandToPlay(int timeSlot)
     {
         // A broken stage stays dark until RepairStage clears the flag.
         if (!stageBroken)
@@ -95,13 +95,12 @@ public class StageInformation : MonoBehaviour
             stageBreakingDown = true;
 
             //lets also add the music to play at the same time
-            int ran = eventBandNumber[bandNumber];
+            int bandNumber = eventBandNumber[timeSlot];
             // The stored band number is used directly as a music clip index; only values up to 10
             // get music.
-            if (ran <= 10)
+            if (bandNumber <= 10)
             {
-                int num = eventBandNumber[bandNumber];
-                audSrc.clip = festMan.musicSounds[num];
+                audSrc.clip = festMan.musicSounds[bandNumber];
                 audSrc.Play();
             }
 

@@ -220,18 +220,18 @@ namespace PopulationEngine {
             // Arms the arrival wait again, also when a full ride leaves the NPC where it is.
             didReset = true;
             //Sometimes they decide to go to a special place like the ferris wheel
-            LineWalker[] gs = FindObjectsOfType<LineWalker>();
-            if (gs.Length > 0) {
+            LineWalker[] lineWalkers = FindObjectsOfType<LineWalker>();
+            if (lineWalkers.Length > 0) {
                 float rand = UnityEngine.Random.value;
                 if (rand > 0.5f) {
                     //Find a place that has an openspot
-                    for(int i = 0; i < gs.Length; i++) {
-                        int re = gs[i].ReturnEmptySpots();
-                        if(re != -1) {
+                    for(int i = 0; i < lineWalkers.Length; i++) {
+                        int emptySpot = lineWalkers[i].ReturnEmptySpots();
+                        if(emptySpot != -1) {
                             cateringToNeeds = true;
                             mEmotionScript.checkingStatistics = false;
-                            curLineWalker = gs[i];
-                            npcWaypointScript.GoThroughSpecialPoints(gs[i]);
+                            curLineWalker = lineWalkers[i];
+                            npcWaypointScript.GoThroughSpecialPoints(lineWalkers[i]);
                             currentPlace = "Special Area";
                             break;
                         }
@@ -242,26 +242,26 @@ namespace PopulationEngine {
                     agent.ResetPath();
                     // currentRandomPlacesTransforms must hold at least one entry, because index 0
                     // is read even when the count is 0.
-                    int gLand = UnityEngine.Random.Range(0, currentRandomPlacesTransforms.Count);
-                    mSetPos = Random.insideUnitSphere * 25 + currentRandomPlacesTransforms[gLand].position;
+                    int destinationIndex = UnityEngine.Random.Range(0, currentRandomPlacesTransforms.Count);
+                    mSetPos = Random.insideUnitSphere * 25 + currentRandomPlacesTransforms[destinationIndex].position;
                     // insideUnitSphere is three-dimensional, so zeroing y keeps the target on the
                     // ground.
                     mSetPos.y = 0;
                     agent.SetDestination(mSetPos);
                     currentDestination = mSetPos;
                     // The index of the chosen destination serves as the place name.
-                    currentPlace = gLand.ToString();
+                    currentPlace = destinationIndex.ToString();
                 }
             } else {
                 didReset = true;
                 agent.isStopped = false;
                 agent.ResetPath();
-                int landLand = UnityEngine.Random.Range(0, currentRandomPlacesTransforms.Count);
-                mSetPos = Random.insideUnitSphere * 25 + currentRandomPlacesTransforms[landLand].position;
+                int destinationIndex = UnityEngine.Random.Range(0, currentRandomPlacesTransforms.Count);
+                mSetPos = Random.insideUnitSphere * 25 + currentRandomPlacesTransforms[destinationIndex].position;
                 mSetPos.y = 0;
                 agent.SetDestination(mSetPos);
                 currentDestination = mSetPos;
-                currentPlace = landLand.ToString();
+                currentPlace = destinationIndex.ToString();
             }
         }
 
@@ -435,8 +435,8 @@ namespace PopulationEngine {
             doingRandom = false;
             if (portoPlaces.Count > 0) {
                 cateringToNeeds = true;
-                int randomFood = Random.Range(0, portoPlaces.Count);
-                curPortoProps = portoPlaces[randomFood];
+                int randomPorto = Random.Range(0, portoPlaces.Count);
+                curPortoProps = portoPlaces[randomPorto];
 
                 npcWaypointScript.GoThroughToiletPoints(curPortoProps);
 
@@ -492,8 +492,8 @@ namespace PopulationEngine {
             doingRandom = false;
             if (atmPlaces.Count > 0) {
                 cateringToNeeds = true;
-                int randomFood = Random.Range(0, atmPlaces.Count);
-                curATMProps = atmPlaces[randomFood];
+                int randomATM = Random.Range(0, atmPlaces.Count);
+                curATMProps = atmPlaces[randomATM];
 
                 npcWaypointScript.GoThroughATMPoints(curATMProps);
 
