@@ -10,7 +10,7 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 36 to 40: ads and the bonus bus, leaderboard, weather and sky, camera and world controls, UI effects.</summary>
+/// <summary>Ads and the bonus bus, leaderboard, weather and sky, camera and world controls, UI effects.</summary>
 public class AdsAndWorldTests
 {
     static string Printed(params string[] commands)

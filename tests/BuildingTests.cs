@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 to 12: building the festival ground.</summary>
+/// <summary>Building the festival ground.</summary>
 public class BuildingTests
 {
     static TileProperty Tile(float x, float z)

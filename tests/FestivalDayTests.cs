@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 to 19: the festival day.</summary>
+/// <summary>The festival day.</summary>
 public class FestivalDayTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 31 to 35: marketing, awards and hints, reports, research, panels.</summary>
+/// <summary>Marketing, awards and hints, reports, research, panels.</summary>
 public class PanelTests
 {
     static Button[] MarketingButtons { get { return Game.Get<MarketingManager>().buttonsToDisable; } }

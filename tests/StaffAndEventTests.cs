@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 27 to 30: staff, random events and police, stage wear, repair and fireworks, garbage.</summary>
+/// <summary>Staff, random events and police, stage wear, repair and fireworks, garbage.</summary>
 public class StaffAndEventTests
 {
     static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }

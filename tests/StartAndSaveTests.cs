@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 5 and 41: start, main menu, new game and loading, saving, reset, scene control.</summary>
+/// <summary>Start, main menu, new game and loading, saving, reset, scene control.</summary>
 public class StartAndSaveTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Job 6: the tutorial, walked from stage 0 to 29 the way its buttons and watchers move it.</summary>
+/// <summary>The tutorial, walked from stage 0 to 29 the way its buttons and watchers move it.</summary>
 public class TutorialTests
 {
     static void Step(GameTutorial tutorial, int stage, params string[] commands)

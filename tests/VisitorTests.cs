@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 20 to 26: visitors.</summary>
+/// <summary>Visitors.</summary>
 public class VisitorTests
 {
     /// <summary>A festival day with a stage whose band plays at 13, after these building commands.</summary>
